@@ -265,7 +265,7 @@ namespace Assets._Scripts.Game
         public void ReturnObject(HedgesBehaviour @object)
         {
             InUseObjects.Remove(@object);
-            Alien alien = @object as Alien;
+            Hedges.Alien alien = @object as Hedges.Alien;
             if(alien != null)
             alien.ToStart();
             @object.transform.position = _startPos;

@@ -2,7 +2,6 @@ using System;
 using Assets._Scripts.All;
 using Assets._Scripts.AudioControll;
 using Assets._Scripts.DataModel;
-using Assets._Scripts.Tools.Logic;
 using UnityEngine;
 using System.Linq;
 using DG.Tweening;

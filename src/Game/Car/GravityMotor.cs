@@ -69,7 +69,7 @@ namespace Assets._Scripts.Game.Car
                 {
                     // Force grows linearly as the hit gets closer: with Distance 2 and a hit 0.5
                     // away the factor is 1 - 0.25 = 0.75 of NormalForce.
-                    _container.Rigidbody.AddForceAtPosition(GravityPoints[_index].Point.up * GravityPoints[_index].NormalForce * Ease.Linear(1 - GravityPoints[_index].DistanceToPoint / GravityPoints[_index].Distance), GravityPoints[_index].Point.position); //formule
+                    _container.Rigidbody.AddForceAtPosition(GravityPoints[_index].Point.up * GravityPoints[_index].NormalForce * Hedges.Ease.Linear(1 - GravityPoints[_index].DistanceToPoint / GravityPoints[_index].Distance), GravityPoints[_index].Point.position); //formule
                 }
                 else
                 {

@@ -19,7 +19,7 @@ namespace Assets._Scripts.Game.Hedges
 
         public Vector2 ExploseCenterOffset;
 
-        public Hedges Stats;
+        public DataModel.Hedges Stats;
 
         public int BlockId = -1;
 
@@ -137,7 +137,7 @@ namespace Assets._Scripts.Game.Hedges
 
         protected Transform Car
         {
-            get { return _car ?? (_car = FindObjectOfType<CarComponentsContainer>().transform); }
+            get { return _car ?? (_car = FindObjectOfType<Car.CarComponentsContainer>().transform); }
         }
         /// <summary>
         /// Aliens take damage only from the car or from attacks, and always lethal damage. Dead
