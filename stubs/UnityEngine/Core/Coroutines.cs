@@ -37,11 +37,6 @@ namespace UnityEngine
             _running.Remove(coroutine);
         }
 
-        internal static void Clear()
-        {
-            _running.Clear();
-        }
-
         /// <summary>After each physics step: resumes the routines waiting for WaitForFixedUpdate.</summary>
         internal static void ResumeFixed()
         {

@@ -327,20 +327,20 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys everything and forgets all pending work (PlayerLoop.Reset).</summary>
+        /// <summary>
+        /// Destroys every object but the DontDestroyOnLoad ones, which live as long as the statics that
+        /// made them, and forgets the pending scene work (PlayerLoop.Reset).
+        /// </summary>
         internal static void Clear()
         {
             foreach (var go in objects.ToArray())
             {
-                if (!go.destroyed && go.transform.parent == null)
+                if (!go.destroyed && go.transform.parent == null && !go.dontDestroyOnLoad)
                     DestroyGameObject(go);
             }
-            objects.Clear();
-            _pendingStarts.Clear();
+            _pendingStarts.RemoveAll(b => b.destroyed);
             _pendingDestroy.Clear();
-            _invokes.Clear();
             _deferred = null;
-            Coroutines.Clear();
         }
     }
 }

@@ -116,8 +116,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A clean engine for tests: destroys every object (DontDestroyOnLoad ones and prefabs too),
-        /// forgets builders, pending loads, coroutines and timers, and puts Time back to 0 with timeScale 1.
+        /// A clean engine for tests: destroys every object but the DontDestroyOnLoad ones (prefabs too),
+        /// forgets builders and pending loads, and puts Time back to 0 with timeScale 1.
         /// Handlers subscribed to the scene events and OnUpdate stay (static constructors add them once per process).
         /// </summary>
         public static void Reset()
