@@ -54,7 +54,7 @@ namespace Example
                     PlayerLoop.Frames(int.Parse(words[1]));
                     break;
                 case "click":
-                    Click(words[1], words.Length > 2 ? words[2] : null, words.Length > 3 ? words[3] : null);
+                    Click(words[1], words.Length > 2 ? words[2] : null, words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
                     break;
                 case "axis":
                     CrossPlatformInputManager.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));

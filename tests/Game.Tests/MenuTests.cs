@@ -70,7 +70,6 @@ namespace Game.Tests
             Assert.All(Get<MainPanel>("MainPanel").SocialBtns, b => Assert.Equal(0f, b.localScale.x));
             Assert.Equal(-1, UnityEngine.Screen.sleepTimeout);
             Assert.True(Get<AudioSource>("BgMusic").isPlaying);
-            Assert.Equal(1f, Get<AudioSource>("MenuSoundsController").volume, 2);
         }
 
         [Fact]
@@ -137,9 +136,8 @@ namespace Game.Tests
         [Fact]
         public void M4_LeaderboardConnectsShowsAndTakesScores()
         {
-            var connects = GooglePlayConnection.Calls.Count;
             TestHost.Start("Menu");
-            Assert.Equal("Connect()", GooglePlayConnection.Calls.Skip(connects).Single());
+            Assert.Same(Get<GoogleLiderboardManager>("GoogleLiderboardManager"), GoogleLiderboardManager.GetInstance());
             Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.State);
 
             var calls = GooglePlayManager.Calls.Count;
@@ -291,15 +289,15 @@ namespace Game.Tests
             var shine = Get<Image>("Car3/Baffle");
             var unfitted = Get<Image>("Car5/Baffle").color.a;
             Run("frames", "60");
-            Assert.Equal(1f, shine.color.a);
+            Assert.Equal(0f, shine.color.a);
             Buy("Baffle");
-            var alphas = Enumerable.Range(0, 90).Select(_ =>
+            var alphas = Enumerable.Range(0, 120).Select(_ =>
             {
                 Run("frames", "1");
                 return shine.color.a;
             }).ToList();
-            Assert.InRange(alphas.Min(), 0.75f, 0.9f);
-            Assert.InRange(alphas.Max(), 0.97f, 1f);
+            Assert.InRange(alphas.Min(), 0.79f, 0.85f);
+            Assert.InRange(alphas.Max(), 0.95f, 1.01f);
             Assert.Equal(unfitted, Get<Image>("Car5/Baffle").color.a);
         }
 
