@@ -174,7 +174,7 @@ namespace Example
             {
                 Point = w.transform,
                 Distance = 1.5f,
-                NormalForce = -5,
+                NormalForce = 10,
                 IsAutoforce = true,
             }).ToArray());
             Add<SortingGroup>(car);
@@ -297,17 +297,18 @@ namespace Example
                 {
                     Walker(a, 8);
                     a.ExploseRadius = 2;
+                    a.Force = 6;
                 }),
-                Hedge<DroidSlowingBeam>("Dron2", new Vector2(1, 0.6f), 1, DestroyMode.Crash, 50, a =>
+                Hedge<DroidSlowingBeam>("Dron2", new Vector2(1, 0.6f), 1, DestroyMode.Smeared, 50, a =>
                 {
                     Walker(a, -1);
                     a.Distance = 3;
                     a.GroundLayerMask = LayerMask.GetMask("Ground");
-                    var beam = Add<BoxCollider2D>(a.gameObject, b => b.size = new Vector2(1, 4));
-                    beam.offset = new Vector2(0, -2.3f);
+                    var beam = Add<BoxCollider2D>(a.gameObject, b => b.size = new Vector2(2, 6));
+                    beam.offset = new Vector2(0, -3.3f);
                     beam.isTrigger = true;
                 }),
-                Hedge<RobotGunner>("Robot1", new Vector2(1, 1.5f), 1, DestroyMode.Crash, 60, a =>
+                Hedge<RobotGunner>("Robot1", new Vector2(1, 1.5f), 1, DestroyMode.Smeared, 60, a =>
                 {
                     Walker(a, 0);
                     a.AttackRange = 9;
@@ -354,7 +355,6 @@ namespace Example
             alien.AnimatorTimeScale = 1;
             var body = Add<SpriteRenderer>(Go("Body", alien.transform));
             var head = Go("Head", alien.transform);
-            head.layer = LayerMask.NameToLayer("AlienPart");
             head.transform.localPosition = new Vector3(0, 0.6f);
             Box(head, "AlienPart", new Vector2(0.4f, 0.4f));
             Add<Rigidbody2D>(head, r => r.simulated = false);

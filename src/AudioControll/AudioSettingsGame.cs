@@ -26,8 +26,6 @@ namespace Assets._Scripts.AudioControll {
 		}
 
 		private void Start() {
-			var go = new GameObject();
-            go.AddComponent<AudioSettingsGame>();
 			// Keeps this object alive across scene loads.
 			DontDestroyOnLoad(gameObject);
         }
