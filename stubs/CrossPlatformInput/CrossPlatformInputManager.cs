@@ -16,7 +16,7 @@ namespace UnityStandardAssets.CrossPlatformInput
             VirtualAxis axis;
             if (!axes.TryGetValue(name, out axis))
             {
-                axis = new VirtualAxis(name);
+                axis = new VirtualAxis();
                 axes.Add(name, axis);
             }
             return axis;
@@ -50,13 +50,6 @@ namespace UnityStandardAssets.CrossPlatformInput
         public class VirtualAxis
         {
             internal float value;
-
-            public VirtualAxis(string name)
-            {
-                this.name = name;
-            }
-
-            public string name { get; private set; }
 
             /// <summary>The current value of the axis.</summary>
             public float GetValue

@@ -29,14 +29,6 @@ namespace UnityEngine
             _running.RemoveAll(c => c.done);
         }
 
-        internal static void Stop(Coroutine coroutine)
-        {
-            if (coroutine == null)
-                return;
-            coroutine.done = true;
-            _running.Remove(coroutine);
-        }
-
         /// <summary>After each physics step: resumes the routines waiting for WaitForFixedUpdate.</summary>
         internal static void ResumeFixed()
         {

@@ -17,11 +17,6 @@ namespace UnityEngine
         /// <summary>Set by PlayerLoop.MakePrefab: a template kept inactive, out of Find* and out of the loop.</summary>
         internal bool isPrefab;
 
-        public GameObject()
-            : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
             : this(name, new Type[0])
         {

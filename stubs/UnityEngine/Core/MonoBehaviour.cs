@@ -23,12 +23,6 @@ namespace UnityEngine
             Coroutines.StopAll(this);
         }
 
-        /// <summary>Stops one coroutine this behaviour started.</summary>
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(routine);
-        }
-
         /// <summary>Calls the named method on this instance after <paramref name="time"/> seconds of scaled time (never inside this call).</summary>
         public void Invoke(string methodName, float time)
         {

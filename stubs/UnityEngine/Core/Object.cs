@@ -33,11 +33,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID()
-        {
-            return _instanceId;
-        }
-
         public override bool Equals(object other)
         {
             return ReferenceEquals(this, other);

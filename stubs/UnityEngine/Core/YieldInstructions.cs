@@ -95,11 +95,5 @@ namespace UnityEngine
         public int priority { get; set; }
 
         public bool isDone { get; internal set; }
-
-        /// <summary>0.9 while the load waits for activation, 1 once done.</summary>
-        public float progress
-        {
-            get { return isDone ? 1f : 0.9f; }
-        }
     }
 }

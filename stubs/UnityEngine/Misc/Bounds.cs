@@ -19,8 +19,6 @@ namespace UnityEngine
             m_Extent = size * 0.5f;
         }
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-
         public Vector3 size { get { return m_Extent * 2f; } set { m_Extent = value * 0.5f; } }
 
         public Vector3 extents { get { return m_Extent; } set { m_Extent = value; } }

@@ -2,8 +2,7 @@
 namespace UnityEngine
 {
     /// <summary>
-    /// A perspective camera placed by its transform. Nothing is drawn: Render() only counts the
-    /// frames it was asked to render.
+    /// A perspective camera placed by its transform. Nothing is drawn: Render() does nothing.
     /// </summary>
     public sealed class Camera : Behaviour
     {
@@ -13,12 +12,7 @@ namespace UnityEngine
         /// <summary>Width divided by height.</summary>
         public float aspect { get; set; } = 16f / 9f;
 
-        public bool orthographic { get; set; }
-
         public RenderTexture targetTexture { get; set; }
-
-        /// <summary>How many times Render() was called.</summary>
-        internal int renderCount;
 
         /// <summary>The first enabled camera in the scene whose GameObject is tagged "MainCamera".</summary>
         public static Camera main
@@ -38,7 +32,6 @@ namespace UnityEngine
 
         public void Render()
         {
-            renderCount++;
         }
 
         /// <summary>The ray from the camera through a screen pixel (origin bottom-left, size from Screen).</summary>

@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public float height { get; set; }
 
-        public float xMax { get { return x + width; } }
-
         public float yMax { get { return y + height; } }
 
         public override string ToString()

@@ -25,10 +25,7 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            format = textureFormat;
         }
-
-        public TextureFormat format { get; }
 
         /// <summary>Copies a rectangle of RenderTexture.active (no pixels in the stand-in).</summary>
         public void ReadPixels(Rect source, int destX, int destY)
@@ -48,11 +45,7 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
-
-        /// <summary>Depth buffer bits.</summary>
-        public int depth { get; set; }
 
         /// <summary>The render texture that ReadPixels reads from (null: the screen).</summary>
         public static RenderTexture active { get; set; }

@@ -36,9 +36,6 @@ namespace UnityEngine
             Task.Run(Fetch);
         }
 
-        /// <summary>True once the request has finished, failed or been disposed.</summary>
-        public bool isDone { get { return done; } }
-
         /// <summary>Null on success; otherwise the failure, e.g. "404 Not Found".</summary>
         public string error { get { return done ? errorText : null; } }
 

@@ -38,18 +38,12 @@ namespace UnityEngine
     /// <summary>The result of a 3-D raycast.</summary>
     public struct RaycastHit
     {
-        internal RaycastHit(Collider collider, Vector3 point, float distance)
+        internal RaycastHit(Collider collider)
         {
             this.collider = collider;
-            this.point = point;
-            this.distance = distance;
         }
 
         public Collider collider { get; }
-
-        public Vector3 point { get; }
-
-        public float distance { get; }
     }
 
     /// <summary>3-D queries against the active colliders' boxes.</summary>
@@ -78,7 +72,7 @@ namespace UnityEngine
                 if (near < best)
                 {
                     best = near;
-                    hitInfo = new RaycastHit(collider, ray.GetPoint(near), near);
+                    hitInfo = new RaycastHit(collider);
                 }
             }
             return hitInfo.collider != null;
