@@ -23,7 +23,7 @@ namespace Example
     /// <summary>
     /// A level scene (Map1..Map7, Tutor, any other name): the car of the scene's saved level, the
     /// ground, the obstacle layout of Game/Levels/Level.json, the HUD with its panels, the camera
-    /// with its parallax layers, Enter, Exit and the game sounds.
+    /// with its parallax layers, Enter, Exit, the game sounds and the menu sounds of its buttons.
     /// </summary>
     public static class LevelScene
     {
@@ -83,6 +83,8 @@ namespace Example
             Add<Exit>(Root("Exit")).transform.position = new Vector3(End + 20, 0);
 
             Add<AudioSettingsGame>(Root("AudioSettingsGame"), a => a.SoundVizuals = Enum.GetNames(typeof(GameSounds))
+                .Select(n => new SoundVizual { name = n, Clip = new AudioClip(n, 0.5f) }).ToList());
+            Add<AudioSettingsMenu>(Root("AudioSettingsMenu"), a => a.SoundVizuals = Enum.GetNames(typeof(MenuSounds))
                 .Select(n => new SoundVizual { name = n, Clip = new AudioClip(n, 0.5f) }).ToList());
 
             foreach (var root in roots)

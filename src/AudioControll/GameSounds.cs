@@ -1,7 +1,8 @@
 namespace Assets._Scripts {
 	/// <summary>
 	/// Sounds of the game scene. AudioSettingsGame gives each name an inspector slot, and clips
-	/// are matched by name, so the order is free.
+	/// are matched by name. The first name is also what a channel that has played nothing holds,
+	/// so GameAudioController.GetLockSources hands such a channel to that long sound.
 	/// </summary>
 	public enum GameSounds {
 		GunShot,

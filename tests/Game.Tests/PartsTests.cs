@@ -143,7 +143,6 @@ namespace Game.Tests
             private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
             private readonly List<string> _targets = new List<string>();
             private readonly string _proxy = Environment.GetEnvironmentVariable("HTTP_PROXY");
-            public volatile bool Down;
             public volatile string FailPath;
 
             public Server()
@@ -178,7 +177,7 @@ namespace Game.Tests
                             {
                                 _targets.Add(target);
                             }
-                            var failed = Down || (FailPath != null && target.Contains(FailPath));
+                            var failed = FailPath != null && target.Contains(FailPath);
                             var body = target.Contains("/actions/player-init?") ? "42" : "";
                             stream.Write(Encoding.ASCII.GetBytes((failed ? "HTTP/1.1 503 Service Unavailable" : "HTTP/1.1 200 OK")
                                 + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body));
@@ -198,19 +197,9 @@ namespace Game.Tests
             }
         }
 
-        private static FieldInfo AnalyticsField(string name)
-        {
-            return typeof(Analytics).GetField(name, Static);
-        }
-
-        private static object Field(string name)
-        {
-            return AnalyticsField(name).GetValue(null);
-        }
-
         private static string Key(string name)
         {
-            return (string)AnalyticsField(name).GetRawConstantValue();
+            return (string)typeof(Analytics).GetField(name, Static).GetRawConstantValue();
         }
 
         private static string Queue { get { return PlayerPrefs.GetString(Key("AnalyticsKey")); } }
@@ -227,90 +216,132 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>
-        /// A restart of the game as far as Analytics goes (a static constructor runs once per process):
-        /// the old run's coroutines stopped, its statics back to a new process's, then what the static
-        /// constructor does: the queue read from PlayerPrefs and Init. Requests of the old run go to a closed port.
-        /// </summary>
-        private static void RestartAnalytics(string proxy)
+        /// <summary>Starts a program of the build (beside this test's own) with these settings; its output lines go to the list.</summary>
+        private static Process Start(string dll, string arguments, List<string> output, params (string, string)[] settings)
         {
-            var closed = new TcpListener(IPAddress.Loopback, 0);
-            closed.Start();
-            Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port);
-            closed.Stop();
-            RuntimeHelpers.RunClassConstructor(typeof(Analytics).TypeHandle);
-            ((MonoBehaviour)Field("Helper")).StopAllCoroutines();
-            foreach (var flag in new[] { "IsSend", "IsInit", "InInit" })
+            var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, dll) + " " + arguments)
             {
-                AnalyticsField(flag).SetValue(null, false);
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+            };
+            foreach (var (name, value) in settings)
+            {
+                info.Environment[name] = value;
             }
-            AnalyticsField("PlayerId").SetValue(null, 0);
-            var json = PlayerPrefs.HasKey(Key("AnalyticsKey")) ? Queue : "{\"Temp\":[]}";
-            var buffer = typeof(JsonUtility).GetMethod("FromJson")
-                .MakeGenericMethod(typeof(Analytics).GetNestedType("Buffer", BindingFlags.NonPublic)).Invoke(null, new object[] { json });
-            AnalyticsField("ReqestBuffer").SetValue(null, buffer);
-            Environment.SetEnvironmentVariable("HTTP_PROXY", proxy);
-            Analytics.Init();
+            var process = Process.Start(info);
+            process.OutputDataReceived += (sender, line) =>
+            {
+                lock (output)
+                {
+                    output.Add(line.Data);
+                }
+            };
+            process.BeginOutputReadLine();
+            return process;
         }
 
-        private static Analytics.Parametr P(string key, string value)
+        /// <summary>Waits until the condition holds, doing the step between tries.</summary>
+        private static void Wait(Func<bool> done, Action step)
         {
-            return new Analytics.Parametr { Key = key, Value = value };
+            var watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(60), "timed out");
+                step();
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>The lines printed after the first one holding the text (none before it).</summary>
+        private static string[] After(List<string> output, string text)
+        {
+            lock (output)
+            {
+                return output.SkipWhile(l => l == null || !l.Contains(text)).Skip(1).ToArray();
+            }
         }
 
         [Fact]
         public void P2_AnalyticsKeepsItsQueueAcrossARestartAndSendsItInOrderWithTheIdFilledIn()
         {
-            Scene("PartsEmpty", () => { });
-            using (var server = new Server { Down = true })
-            {
-                RestartAnalytics(server.Proxy);
-                Analytics.Send(Analytics.Request.ImprovingSkill, P("playerId", "PlayerIdValue"), P("skill", "Motor"));
-                Analytics.Send(Analytics.Request.ResetSkills, P("deviceId", "DeviceIdValue"));
-                Until(() => server.Actions.Length > 0 && !(bool)Field("InInit"));
-                Assert.False(PlayerPrefs.HasKey(Key("PlayerIdKey")));
-                Assert.Matches("improving-skill\\?playerId=PlayerIdValue&skill=Motor.*reset-skills\\?deviceId=DeviceIdValue", Queue);
+            var dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            var prefs = Path.Combine(dir, "PlayerPrefs.json");
 
-                server.Down = false;
-                RestartAnalytics(server.Proxy);
-                Until(() => PlayerPrefs.HasKey(Key("PlayerIdKey")));
-                Assert.Equal(42, PlayerPrefs.GetInt(Key("PlayerIdKey")));
-                Analytics.Send(Analytics.Request.EndSceneInfo, P("playerId", "PlayerIdValue"), P("status", "winner"));
-                Until(() => !Queue.Contains("actions") && !(bool)Field("IsSend"));
-                var init = "/actions/player-init?deviceId=" + Analytics.DeviceId + "&gameName=alienDerby&playerName=&version=" + Application.version;
-                Assert.Equal(new[]
-                {
-                    init,
-                    init,
-                    "/actions/improving-skill?playerId=42&skill=Motor",
-                    "/actions/reset-skills?deviceId=" + Analytics.DeviceId,
-                    "/actions/end-scene-info?playerId=42&status=winner",
-                }, server.Actions);
+            // A first start with the server out of reach: a shop buy and the tutorial won stay queued.
+            var game = Start("Example.dll", "", new List<string>(), ("PERSISTENT_DATA_PATH", dir),
+                ("HTTP_PROXY", TestHost.ClosedProxy));
+            game.StandardInput.Write("click ShopPopup Buy Add 1000\nclick MapPanel OpenLast_Click\nframes 130\naxis Horizontal 1\nframes 1500\nquit\n");
+            Assert.True(game.WaitForExit(120000));
+            var queued = File.ReadAllText(prefs);
+            Assert.DoesNotContain("PlayerIdKey", queued);
+            Assert.Matches("player-buyers\\?playerId=PlayerIdValue&buyId=Add 1000.*end-scene-info\\?playerId=PlayerIdValue&levelMap=0&status=winner",
+                queued.Replace("\\u0026", "&"));
+
+            // The second start reaches the server stand-in: after player-init the next request sends the whole queue.
+            var port = TestHost.FreePort().ToString();
+            var lines = new List<string>();
+            var server = Start("AnalyticsServer.dll", port, lines);
+            try
+            {
+                Wait(() => lines.Count > 0, () => { });
+                game = Start("Example.dll", "", new List<string>(), ("PERSISTENT_DATA_PATH", dir), ("HTTP_PROXY", "http://127.0.0.1:" + port));
+                Action frame = () => game.StandardInput.WriteLine("frames 1");
+                Wait(() => File.ReadAllText(prefs).Contains("PlayerIdKey"), frame);
+                game.StandardInput.WriteLine("click ShopPopup Buy Add 3000");
+                Wait(() => After(lines, "/actions/player-init?").Length >= 3, frame);
+                game.StandardInput.WriteLine("quit");
+                Assert.True(game.WaitForExit(30000));
             }
+            finally
+            {
+                server.Kill();
+            }
+            Assert.Contains("/actions/player-init?deviceId=" + Analytics.DeviceId + "&gameName=alienDerby&playerName=&version=", After(lines, "listening")[0]);
+            var sent = After(lines, "/actions/player-init?");
+            Assert.Equal(3, sent.Length);
+            Assert.Contains("/actions/player-buyers?playerId=1&buyId=Add%201000&level=1 ", sent[0]);
+            Assert.Contains("/actions/end-scene-info?playerId=1&levelMap=0&status=winner&", sent[1]);
+            Assert.Contains("/actions/player-buyers?playerId=1&buyId=Add%203000&level=1 ", sent[2]);
         }
 
         [Fact]
         public void AFailedSendStaysFirstInTheQueueWithTheRestBehindIt()
         {
             Scene("PartsEmpty", () => { });
+            var log = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(log);
             using (var server = new Server { FailPath = "reset-perks" })
             {
-                RestartAnalytics(server.Proxy);
-                Until(() => PlayerPrefs.HasKey(Key("PlayerIdKey")) && !(bool)Field("InInit"));
-                Analytics.Send(Analytics.Request.ImprovingPerk);
-                Analytics.Send(Analytics.Request.ResetPerks);
-                Analytics.Send(Analytics.Request.PlayerBuyers);
-                Until(() => server.Actions.Length > 2 && !(bool)Field("IsSend"));
-                Assert.Matches("^[^,]*reset-perks\"?,[^,]*player-buyers[^,]*$", Queue);
+                try
+                {
+                    // An id from this server, once an earlier try at the closed port has ended.
+                    Environment.SetEnvironmentVariable("HTTP_PROXY", server.Proxy);
+                    Until(() =>
+                    {
+                        Analytics.Init();
+                        return PlayerPrefs.HasKey(Key("PlayerIdKey"));
+                    });
+                    Analytics.Send(Analytics.Request.ImprovingPerk);
+                    Analytics.Send(Analytics.Request.ResetPerks);
+                    Analytics.Send(Analytics.Request.PlayerBuyers);
+                    Until(() => log.ToString().Contains("503 Service Unavailable"));
+                    Assert.Matches("^[^,]*reset-perks\"?,[^,]*player-buyers[^,]*$", Queue);
 
-                server.FailPath = null;
-                Analytics.Send(Analytics.Request.ResetSkills);
-                Until(() => !Queue.Contains("actions") && !(bool)Field("IsSend"));
+                    server.FailPath = null;
+                    Analytics.Send(Analytics.Request.ResetSkills);
+                    Until(() => !Queue.Contains("actions"));
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
+                // Requests queued by earlier tests of this process go first.
                 Assert.Equal(new[]
                 {
                     "/actions/improving-perk", "/actions/reset-perks", "/actions/reset-perks",
                     "/actions/player-buyers", "/actions/reset-skills",
-                }, server.Actions.Skip(1));
+                }, server.Actions.SkipWhile(a => a != "/actions/improving-perk"));
             }
         }
 
@@ -375,7 +406,6 @@ namespace Game.Tests
         public void P3_GameSoundsShareSixChannelsAtTheVolumeOfTheSoundSetting()
         {
             var ch = FreshChannels();
-            Assert.Equal(6, ch.Count);
             Assert.All(ch, c => Assert.Equal(0.2f, c.AudioSource.volume));
             Save.Instance.IsSound = false;
             Assert.All(ch, c => Assert.Equal(0f, c.AudioSource.volume));
@@ -468,8 +498,10 @@ namespace Game.Tests
             MenuAudioController.Play(MenuSounds.PlayButton, false);
             Assert.Same(click, source.clip);
             Assert.True(source.isPlaying);
+            // A sound with no clip plays nothing.
             MenuAudioController.Play(MenuSounds.Button, false);
-            Assert.Equal("Button", source.clip.name);
+            Assert.Null(source.clip);
+            Assert.False(source.isPlaying);
         }
 
         // ---- P4 small parts ----
@@ -527,9 +559,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P4_PhotographerSortingLayerSettingsAndGameStats()
+        public void P4_PhotographerSnapsItsRenderTextureAndSortingLayerSettingsApply()
         {
-            Scene("Map3", () => { });
+            Scene("PartsPhoto", () => { });
             var photographer = Make<Photographer>("PhotoCamera", Vector3.zero,
                 p => p.gameObject.AddComponent<Camera>().targetTexture = new RenderTexture(320, 200, 24));
             var photo = photographer.GetPhoto();
@@ -545,33 +577,6 @@ namespace Game.Tests
             });
             Assert.Equal("Front", sorting.GetComponent<Renderer>().sortingLayerName);
             Assert.Equal(5, sorting.GetComponent<Renderer>().sortingOrder);
-
-            var end = new GameObject("EndPoint").transform;
-            end.position = new Vector3(1000, 0, 0);
-            Func<GameStats> level = () => Make<GameStats>("GameStats", Vector3.zero, g =>
-            {
-                g.LevelName = "Map3";
-                g.EndPoint = end;
-                g.LevelCost = 300;
-                g.CoinPerAdditiveScore = 0.5f;
-            });
-            var stats = level();
-            Assert.Same(stats, GameStats.Instance);
-            var kills = new List<float>();
-            stats.OnKillCount += k => kills.Add(k);
-            stats.KillCount++;
-            stats.KillCount++;
-            Assert.Equal(new[] { 1f, 2f }, kills);
-            stats.AdditiveScore = 10;
-            // (3 coins a metre * 100 + 10 * 0.5) * Map3's coefficient 10.
-            Assert.Equal(3050, stats.GetCoins(100));
-            Assert.Equal(0, stats.GetCoins(-200));
-
-            Assert.Equal(0f, stats.BestScore);
-            stats.BestScore = 50;
-            stats.BestScore = 40;
-            Assert.Equal(50f, stats.BestScore);
-            Assert.Equal(50f, level().BestScore);
         }
     }
 

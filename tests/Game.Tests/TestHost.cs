@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using Assets._Scripts;
 using Assets._Scripts.All;
@@ -12,15 +14,30 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Starts a scene as the example host does, on a fresh save in its own temp folder.
+    /// Starts a scene as the example host does, on a fresh save in its own temp folder, with the
+    /// analytics requests sent to a closed port on this machine.
     /// </summary>
     public static class TestHost
     {
+        /// <summary>HTTP_PROXY for the analytics requests of a test that starts no server.</summary>
+        public static readonly string ClosedProxy = "http://127.0.0.1:" + FreePort();
+
+        /// <summary>A port on this machine that nothing listens on.</summary>
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
         public static void Start(string scene = "Menu")
         {
             var dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
+            Environment.SetEnvironmentVariable("HTTP_PROXY", ClosedProxy);
             PlayerLoop.Reset();
             Time.timeScale = 1;
             var fresh = new Save();

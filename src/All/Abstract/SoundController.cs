@@ -94,8 +94,7 @@ namespace Assets._Scripts.All.Abstract {
 		}
 
 		/// <summary>
-		/// The clip named after the sound. Found clips are kept; a sound with no clip yet gets a
-		/// silent one, never null.
+		/// The clip named after the sound, or null when none is found yet. Found clips are kept.
 		/// </summary>
 		protected static AudioClip GetClip(T sound) {
 			AudioClip clip;
@@ -103,10 +102,9 @@ namespace Assets._Scripts.All.Abstract {
 				return clip;
 			}
 			clip = FindClip(sound.ToString());
-			if (clip == null) {
-				return new AudioClip(sound.ToString(), 0f);
+			if (clip != null) {
+				Clips[sound] = clip;
 			}
-			Clips[sound] = clip;
 			return clip;
 		}
 
