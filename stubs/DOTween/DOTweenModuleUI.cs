@@ -8,17 +8,17 @@ namespace DG.Tweening
     public static class DOTweenModuleUI
     {
         /// <summary>Tweens anchoredPosition to endValue.</summary>
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
             return new ValueTweener<Vector2>(target, () => target.anchoredPosition,
-                v => target.anchoredPosition = Interpolate.Snap(v, snapping), endValue, duration, Interpolate.Vec2);
+                v => target.anchoredPosition = v, endValue, duration, Interpolate.Vec2);
         }
 
         /// <summary>Tweens anchoredPosition.x to endValue.</summary>
-        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
             return new ValueTweener<float>(target, () => target.anchoredPosition.x,
-                x => target.anchoredPosition = new Vector2(Interpolate.Snap(x, snapping), target.anchoredPosition.y),
+                x => target.anchoredPosition = new Vector2(x, target.anchoredPosition.y),
                 endValue, duration, Interpolate.Float);
         }
 

@@ -15,8 +15,6 @@ namespace DG.Tweening
     /// <summary>How DORotate goes from the start to the end angles.</summary>
     public enum RotateMode
     {
-        /// <summary>Shortest way, never beyond 360 degrees.</summary>
-        Fast,
         /// <summary>Straight to the given angles, so -360 makes a full turn.</summary>
         FastBeyond360
     }

@@ -9,7 +9,7 @@ namespace DG.Tweening
         /// <summary>
         /// Moves to endValue in numJumps arcs of jumpPower height; the sequence's target is the transform.
         /// </summary>
-        public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
+        public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
         {
             var sequence = DOTween.Sequence();
             sequence.target = target;
@@ -28,7 +28,7 @@ namespace DG.Tweening
                     }
                     var pos = Interpolate.Vec3(start, endValue, (jump + p) / numJumps);
                     pos.y += jumpPower * 4f * p * (1f - p);
-                    target.position = Interpolate.Snap(pos, snapping);
+                    target.position = pos;
                 }, 1f, arcDuration, Interpolate.Float);
                 arc.ease = Ease.Linear;
                 sequence.Insert(sequence.duration, arc);
@@ -37,48 +37,40 @@ namespace DG.Tweening
         }
 
         /// <summary>Tweens position to endValue.</summary>
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             return new ValueTweener<Vector3>(target, () => target.position,
-                v => target.position = Interpolate.Snap(v, snapping), endValue, duration, Interpolate.Vec3);
+                v => target.position = v, endValue, duration, Interpolate.Vec3);
         }
 
         /// <summary>Tweens position.x to endValue.</summary>
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
             return new ValueTweener<float>(target, () => target.position.x, x =>
             {
                 var p = target.position;
-                target.position = new Vector3(Interpolate.Snap(x, snapping), p.y, p.z);
+                target.position = new Vector3(x, p.y, p.z);
             }, endValue, duration, Interpolate.Float);
         }
 
         /// <summary>Tweens position.y to endValue.</summary>
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             return new ValueTweener<float>(target, () => target.position.y, y =>
             {
                 var p = target.position;
-                target.position = new Vector3(p.x, Interpolate.Snap(y, snapping), p.z);
+                target.position = new Vector3(p.x, y, p.z);
             }, endValue, duration, Interpolate.Float);
         }
 
         /// <summary>
-        /// Tweens the euler angles to endValue: Fast takes the shortest way, FastBeyond360 goes
-        /// straight to the given angles (so -360 is a full turn).
+        /// Tweens the euler angles to endValue the FastBeyond360 way: straight to the given angles
+        /// (so -360 is a full turn).
         /// </summary>
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
             return new ValueTweener<Vector3>(target, () => target.eulerAngles,
-                v => target.rotation = Quaternion.Euler(v), endValue, duration, (from, to, t) =>
-                {
-                    if (mode == RotateMode.Fast)
-                    {
-                        to = new Vector3(from.x + Interpolate.DeltaAngle(from.x, to.x), from.y + Interpolate.DeltaAngle(from.y, to.y),
-                            from.z + Interpolate.DeltaAngle(from.z, to.z));
-                    }
-                    return Interpolate.Vec3(from, to, t);
-                });
+                v => target.rotation = Quaternion.Euler(v), endValue, duration, Interpolate.Vec3);
         }
 
         /// <summary>Tweens localScale to (endValue, endValue, endValue).</summary>

@@ -16,14 +16,10 @@ public class AN_PoupsProxy
 
 public enum AndroidDialogResult
 {
-    YES,
-    NO,
-    CLOSED
+    YES
 }
 
 public enum AndroidDialogTheme
 {
-    Default,
-    Light,
-    Dark
+    Default
 }

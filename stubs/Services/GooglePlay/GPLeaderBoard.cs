@@ -37,13 +37,10 @@ public class GPScore
 
 public enum GPBoardTimeSpan
 {
-    TODAY,
-    WEEK,
     ALL_TIME
 }
 
 public enum GPCollectionType
 {
-    GLOBAL,
     FRIENDS
 }

@@ -15,7 +15,7 @@ public class GooglePlayConnection : Singleton<GooglePlayConnection>
     public static event Action ActionPlayerConnected;
     public static event Action<GooglePlayConnectionResult> ActionConnectionResultReceived;
 
-    /// <summary>Connected after a Connect, disconnected again once the service object is destroyed.</summary>
+    /// <summary>Disconnected until the first Connect, connected from then on.</summary>
     public static GPConnectionState State
     {
         get { return _state; }
@@ -49,17 +49,10 @@ public class GooglePlayConnection : Singleton<GooglePlayConnection>
             ActionPlayerConnected();
         }
     }
-
-    protected override void OnDestroy()
-    {
-        base.OnDestroy();
-        _state = GPConnectionState.STATE_DISCONNECTED;
-    }
 }
 
 public enum GPConnectionState
 {
     STATE_DISCONNECTED,
-    STATE_CONNECTING,
     STATE_CONNECTED
 }

@@ -19,11 +19,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal readonly Type requiredComponent;
-
         public RequireComponent(Type requiredComponent)
         {
-            this.requiredComponent = requiredComponent;
         }
     }
 
@@ -40,13 +37,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public sealed class RangeAttribute : PropertyAttribute
     {
-        internal readonly float min;
-        internal readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 }

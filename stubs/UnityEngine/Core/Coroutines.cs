@@ -1,6 +1,5 @@
 // Part of the engine stand-in's player loop: runs coroutines and resumes each one when what it
-// yielded is over (null, WaitForSeconds, WaitForFixedUpdate, custom yield instructions, a nested
-// coroutine or IEnumerator, an AsyncOperation).
+// yielded is over (null, WaitForSeconds, WaitForFixedUpdate, custom yield instructions).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -58,10 +57,6 @@ namespace UnityEngine
                 return Time.scaledTime >= c.resumeAt;
             if (wait is CustomYieldInstruction)
                 return !((CustomYieldInstruction)wait).keepWaiting;
-            if (wait is Coroutine)
-                return ((Coroutine)wait).done;
-            if (wait is AsyncOperation)
-                return ((AsyncOperation)wait).isDone;
             return true;
         }
 
@@ -93,8 +88,6 @@ namespace UnityEngine
             c.waitingOn = yielded;
             if (yielded is WaitForSeconds)
                 c.resumeAt = Time.scaledTime + ((WaitForSeconds)yielded).seconds;
-            else if (yielded is IEnumerator && !(yielded is CustomYieldInstruction))
-                c.waitingOn = Start(c.owner, (IEnumerator)yielded);
         }
     }
 }

@@ -103,11 +103,6 @@ namespace UnityEngine
             _activeSelf = value;
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         /// <summary>Adds a component; Awake and OnEnable run now when the object is active, Start before its first Update.</summary>
         public T AddComponent<T>() where T : Component
         {

@@ -43,11 +43,6 @@ namespace UnityEngine
             return _instanceId;
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
-        }
-
         /// <summary>Unity's null check: a destroyed object equals null.</summary>
         public static bool operator ==(Object x, Object y)
         {

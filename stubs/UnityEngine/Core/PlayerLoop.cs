@@ -111,7 +111,6 @@ namespace UnityEngine
                     continue;
                 SceneManager.pendingLoads.Remove(operation);
                 LoadScene(operation.sceneName);
-                operation.isDone = true;
             }
         }
 

@@ -19,17 +19,11 @@ namespace UnityEngine.SceneManagement
         {
             get { return _name ?? ""; }
         }
-
-        public override string ToString()
-        {
-            return name;
-        }
     }
 
     public enum LoadSceneMode
     {
         Single = 0,
-        Additive = 1,
     }
 
     /// <summary>Scene loading and the scene events.</summary>

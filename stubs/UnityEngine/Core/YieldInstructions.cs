@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.YieldInstruction, Coroutine, CustomYieldInstruction, WaitForSeconds,
-// WaitForSecondsRealtime, WaitForFixedUpdate and AsyncOperation (engine stand-in): what a coroutine can wait on.
+// WaitForSecondsRealtime, WaitForFixedUpdate and AsyncOperation (engine stand-in): a coroutine's handle, what a
+// coroutine can wait on, and a scene load's handle.
 using System.Collections;
 
 namespace UnityEngine
@@ -9,7 +10,7 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Handle of a running coroutine; yielding it waits until that coroutine ends.</summary>
+    /// <summary>Handle of a running coroutine.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
@@ -29,23 +30,9 @@ namespace UnityEngine
     }
 
     /// <summary>A wait the coroutine keeps yielding to while keepWaiting is true.</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
-        }
     }
 
     /// <summary>Resumes the coroutine after the given seconds of scaled time.</summary>
@@ -93,7 +80,5 @@ namespace UnityEngine
         public bool allowSceneActivation { get; set; } = true;
 
         public int priority { get; set; }
-
-        public bool isDone { get; internal set; }
     }
 }

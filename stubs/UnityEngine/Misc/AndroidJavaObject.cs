@@ -12,7 +12,7 @@ namespace UnityEngine
     /// Settings.Secure.getString(resolver, "android_id"). Any other call throws, as a missing Java
     /// member does on a device.
     /// </summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal readonly string className;
 
@@ -66,10 +66,6 @@ namespace UnityEngine
         private Exception Missing(string what)
         {
             return new InvalidOperationException("The stand-in Android device has no " + what + " on " + className + ".");
-        }
-
-        public void Dispose()
-        {
         }
     }
 

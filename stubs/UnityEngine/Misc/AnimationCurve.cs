@@ -19,9 +19,9 @@ namespace UnityEngine
             m_Value = value;
         }
 
-        public float time { get { return m_Time; } set { m_Time = value; } }
+        public float time { get { return m_Time; } }
 
-        public float value { get { return m_Value; } set { m_Value = value; } }
+        public float value { get { return m_Value; } }
     }
 
     /// <summary>
@@ -41,18 +41,14 @@ namespace UnityEngine
 
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
+            m_Curve = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+            Array.Sort(m_Curve, (a, b) => a.time.CompareTo(b.time));
         }
 
         /// <summary>A copy of the keys, sorted by time.</summary>
         public Keyframe[] keys
         {
             get { return (Keyframe[])m_Curve.Clone(); }
-            set
-            {
-                m_Curve = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                Array.Sort(m_Curve, (a, b) => a.time.CompareTo(b.time));
-            }
         }
 
         public float Evaluate(float time)

@@ -9,19 +9,15 @@ namespace UnityEngine
         /// <summary>The state last started with Play (null before any).</summary>
         public string stateName { get; private set; }
 
-        /// <summary>Where in the state playback (re)started, 0..1.</summary>
-        public float normalizedTime { get; private set; }
-
         public void Play(string stateName)
         {
             Play(stateName, -1, 0f);
         }
 
-        /// <summary>Switches to the state, restarting it at normalizedTime.</summary>
+        /// <summary>Switches to the state (layer and normalizedTime have nothing to act on).</summary>
         public void Play(string stateName, int layer, float normalizedTime)
         {
             this.stateName = stateName;
-            this.normalizedTime = normalizedTime;
         }
     }
 }

@@ -19,17 +19,12 @@ namespace UnityEngine
             m_Extent = size * 0.5f;
         }
 
-        public Vector3 size { get { return m_Extent * 2f; } set { m_Extent = value * 0.5f; } }
+        public Vector3 size { get { return m_Extent * 2f; } }
 
-        public Vector3 extents { get { return m_Extent; } set { m_Extent = value; } }
+        public Vector3 extents { get { return m_Extent; } }
 
         public Vector3 min { get { return m_Center - m_Extent; } }
 
         public Vector3 max { get { return m_Center + m_Extent; } }
-
-        public override string ToString()
-        {
-            return string.Format("Center: {0}, Extents: {1}", m_Center, m_Extent);
-        }
     }
 }

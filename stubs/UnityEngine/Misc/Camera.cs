@@ -7,10 +7,10 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         /// <summary>Vertical field of view in degrees.</summary>
-        public float fieldOfView { get; set; } = 60f;
+        public float fieldOfView { get; } = 60f;
 
         /// <summary>Width divided by height.</summary>
-        public float aspect { get; set; } = 16f / 9f;
+        public float aspect { get; } = 16f / 9f;
 
         public RenderTexture targetTexture { get; set; }
 

@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine.Color (engine stand-in): an RGBA colour with float channels.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     /// <summary>An RGBA colour; channels are normally 0..1.</summary>
     [Serializable]
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         public float r;
         public float g;
@@ -34,15 +33,6 @@ namespace UnityEngine
         public static Color operator /(Color c, float d)
         {
             return new Color(c.r / d, c.g / d, c.b / d, c.a / d);
-        }
-
-        public bool Equals(Color other) { return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a); }
-        public override bool Equals(object other) { return other is Color c && Equals(c); }
-        public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
         }
     }
 }

@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine.Quaternion (engine stand-in): rotations with Unity's Euler order (Z, then X, then Y).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     /// <summary>A unit quaternion (x, y, z, w).</summary>
     [Serializable]
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -111,15 +110,6 @@ namespace UnityEngine
             var u = new Vector3(q.x, q.y, q.z);
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
-        }
-
-        public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
-        public override bool Equals(object other) { return other is Quaternion q && Equals(q); }
-        public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
         }
     }
 }

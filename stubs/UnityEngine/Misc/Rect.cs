@@ -24,10 +24,5 @@ namespace UnityEngine
         public float height { get; set; }
 
         public float yMax { get { return y + height; } }
-
-        public override string ToString()
-        {
-            return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-        }
     }
 }

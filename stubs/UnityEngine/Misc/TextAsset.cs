@@ -10,10 +10,5 @@ namespace UnityEngine
         }
 
         public string text { get; }
-
-        public override string ToString()
-        {
-            return text;
-        }
     }
 }

@@ -6,8 +6,6 @@ namespace UnityEngine
     public enum TextureFormat
     {
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
     }
 
     /// <summary>Base of textures: a size in pixels.</summary>

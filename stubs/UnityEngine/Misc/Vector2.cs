@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine.Vector2 (engine stand-in): a 2-D float vector with Unity's operators and helpers.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     /// <summary>A 2-D vector; converts to and from Vector3 (z = 0).</summary>
     [Serializable]
-    public struct Vector2 : IEquatable<Vector2>
+    public struct Vector2
     {
         public float x;
         public float y;
@@ -69,19 +68,9 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-
-        public bool Equals(Vector2 other) { return x.Equals(other.x) && y.Equals(other.y); }
-        public override bool Equals(object other) { return other is Vector2 v && Equals(v); }
-        public override int GetHashCode() { return HashCode.Combine(x, y); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
-        }
     }
 }

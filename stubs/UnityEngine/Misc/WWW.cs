@@ -2,7 +2,6 @@
 using System;
 using System.Net;
 using System.Net.Http;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -13,10 +12,9 @@ namespace UnityEngine
     /// one, HttpClient's default proxy settings apply. A coroutine that yields this resumes once
     /// the request has finished.
     /// </summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private readonly HttpClient client;
-        private readonly CancellationTokenSource cancel = new CancellationTokenSource();
         private volatile bool done;
         private string errorText;
         private string body;
@@ -48,7 +46,7 @@ namespace UnityEngine
         {
             try
             {
-                using (HttpResponseMessage response = await client.GetAsync(url, cancel.Token))
+                using (HttpResponseMessage response = await client.GetAsync(url))
                 {
                     body = await response.Content.ReadAsStringAsync();
                     if (!response.IsSuccessStatusCode)
@@ -66,12 +64,6 @@ namespace UnityEngine
                 client.Dispose();
                 done = true;
             }
-        }
-
-        /// <summary>Aborts a request still in flight.</summary>
-        public void Dispose()
-        {
-            cancel.Cancel();
         }
     }
 }

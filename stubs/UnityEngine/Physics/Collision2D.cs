@@ -16,8 +16,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A collision as seen by one side: collider, rigidbody, gameObject and transform are the other
-    /// side's; otherCollider and otherRigidbody are the receiver's own.
+    /// A collision as seen by one side: collider, gameObject and transform are the other side's;
+    /// otherCollider and otherRigidbody are the receiver's own.
     /// </summary>
     public class Collision2D
     {
@@ -25,7 +25,6 @@ namespace UnityEngine
         {
             this.collider = collider;
             this.otherCollider = otherCollider;
-            rigidbody = collider.attachedRigidbody;
             otherRigidbody = otherCollider.attachedRigidbody;
             this.contacts = contacts;
             this.relativeVelocity = relativeVelocity;
@@ -34,8 +33,6 @@ namespace UnityEngine
         public Collider2D collider { get; }
 
         public Collider2D otherCollider { get; }
-
-        public Rigidbody2D rigidbody { get; }
 
         public Rigidbody2D otherRigidbody { get; }
 

@@ -7,8 +7,8 @@ namespace UnityEngine
 {
     /// <summary>
     /// A bit mask of layers. Layer names come from the project's Layers.txt beside the program
-    /// (in ProjectSettings/, where the build copies it, or directly there), one "index name" a
-    /// line; a name missing from the table is layer -1 and adds nothing to a mask.
+    /// (in ProjectSettings/, where the build copies it), one "index name" a line; a name missing
+    /// from the table is layer -1 and adds nothing to a mask.
     /// </summary>
     public struct LayerMask
     {
@@ -69,10 +69,6 @@ namespace UnityEngine
                 {
                     var names = new Dictionary<int, string>();
                     string path = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "Layers.txt");
-                    if (!File.Exists(path))
-                    {
-                        path = Path.Combine(AppContext.BaseDirectory, "Layers.txt");
-                    }
                     if (File.Exists(path))
                     {
                         foreach (string line in File.ReadAllLines(path))

@@ -6,11 +6,10 @@ namespace UnityEngine
     /// <summary>The result of a 2-D raycast; false (no collider, distance 0) on a miss.</summary>
     public struct RaycastHit2D
     {
-        internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance)
+        internal RaycastHit2D(Collider2D collider, Vector2 point, float distance)
         {
             this.collider = collider;
             this.point = point;
-            this.normal = normal;
             this.distance = distance;
         }
 
@@ -22,8 +21,6 @@ namespace UnityEngine
         }
 
         public Vector2 point { get; }
-
-        public Vector2 normal { get; }
 
         public float distance { get; }
 
@@ -39,7 +36,7 @@ namespace UnityEngine
     /// </summary>
     public class Physics2D
     {
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+        public static Vector2 gravity { get; } = new Vector2(0f, -9.81f);
 
         /// <summary>The nearest collider on the mask that the ray meets within distance.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
@@ -55,11 +52,10 @@ namespace UnityEngine
                 }
                 Physics2DWorld.Box box = collider.Box();
                 float t;
-                Vector2 normal;
-                if (box.Raycast(origin, dir, out t, out normal) && t <= distance && t < bestT)
+                if (box.Raycast(origin, dir, out t) && t <= distance && t < bestT)
                 {
                     bestT = t;
-                    best = new RaycastHit2D(collider, origin + dir * t, normal, t);
+                    best = new RaycastHit2D(collider, origin + dir * t, t);
                 }
             }
             return best;

@@ -460,15 +460,14 @@ namespace UnityEngine
                 return new Box(MathF.Min(a.minX, b.minX), MathF.Min(a.minY, b.minY), MathF.Max(a.maxX, b.maxX), MathF.Max(a.maxY, b.maxY));
             }
 
-            /// <summary>Where a ray with a unit direction enters the box (0 from inside), and the face normal.</summary>
-            internal bool Raycast(Vector2 origin, Vector2 direction, out float distance, out Vector2 normal)
+            /// <summary>Where a ray with a unit direction enters the box (0 from inside).</summary>
+            internal bool Raycast(Vector2 origin, Vector2 direction, out float distance)
             {
                 float nearX = float.NegativeInfinity;
                 float farX = float.PositiveInfinity;
                 float nearY = float.NegativeInfinity;
                 float farY = float.PositiveInfinity;
                 distance = 0f;
-                normal = -direction;
                 if (!Slab(origin.x, direction.x, minX, maxX, ref nearX, ref farX)
                     || !Slab(origin.y, direction.y, minY, maxY, ref nearY, ref farY))
                 {
@@ -483,7 +482,6 @@ namespace UnityEngine
                 if (near > 0f)
                 {
                     distance = near;
-                    normal = nearX > nearY ? new Vector2(-MathF.Sign(direction.x), 0f) : new Vector2(0f, -MathF.Sign(direction.y));
                 }
                 return true;
             }
@@ -518,11 +516,6 @@ namespace UnityEngine
             {
                 return (ReferenceEquals(a, other.a) && ReferenceEquals(b, other.b))
                     || (ReferenceEquals(a, other.b) && ReferenceEquals(b, other.a));
-            }
-
-            public override bool Equals(object obj)
-            {
-                return obj is Pair other && Equals(other);
             }
 
             public override int GetHashCode()

@@ -16,7 +16,6 @@ namespace UnityEngine
         None = 0,
         FreezePositionX = 1,
         FreezePositionY = 2,
-        FreezePosition = 3,
         FreezeRotation = 4,
         FreezeAll = 7,
     }
@@ -52,11 +51,11 @@ namespace UnityEngine
         /// <summary>Local point the body turns about (and where gravity acts).</summary>
         public Vector2 centerOfMass { get; set; }
 
-        public float drag { get; set; }
+        public float drag { get; }
 
         public float angularDrag { get; set; } = 0.05f;
 
-        public float gravityScale { get; set; } = 1f;
+        public float gravityScale { get; } = 1f;
 
         public RigidbodyConstraints2D constraints { get; set; }
 

@@ -27,11 +27,6 @@ namespace UnityEngine.UI
         {
             get { return transform as RectTransform; }
         }
-
-        /// <summary>Sizes the graphic to its content.</summary>
-        public virtual void SetNativeSize()
-        {
-        }
     }
 
     /// <summary>A graphic that a mask can clip.</summary>

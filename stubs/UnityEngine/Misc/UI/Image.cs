@@ -16,7 +16,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Sets the RectTransform's size to the sprite's pixel size.</summary>
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (sprite != null && rectTransform != null)
             {
