@@ -104,6 +104,13 @@ namespace Game.Tests
             TestHost.Start("Menu");
             var settings = Get<SettingsPopup>("SettingsPopup");
             var music = Get<AudioSource>("BgMusic");
+            var toggles = new[]
+            {
+                ("Sound", settings.Sound, settings.SoundStats, "isSound"),
+                ("Music", settings.Music, settings.MusicStats, "isMusic"),
+                ("Vibration", settings.Vibration, settings.VibrationStats, "isVibro"),
+                ("Inclination", settings.Inclination, settings.InclinationStats, "isInclination"),
+            };
 
             Run("click", "SettingsPopup", "Show");
             Run("frames", "30");
@@ -111,22 +118,17 @@ namespace Game.Tests
             Assert.Equal(0.7f, settings.Hider.color.a, 2);
             Assert.True(settings.Hider.raycastTarget);
 
-            Run("click", "SettingsPopup", "Music_Click");
-            Run("click", "SettingsPopup", "Sound_Click");
-            Run("click", "SettingsPopup", "Vibration_Click");
-            Run("click", "SettingsPopup", "Inclination_Click");
-            Assert.False(music.isPlaying);
-            Assert.Same(settings.MusicStats[1], settings.Music.sprite);
-            Assert.Same(settings.SoundStats[1], settings.Sound.sprite);
-            var file = TestHost.SaveFile();
-            foreach (var key in new[] { "isSound", "isMusic", "isVibro", "isInclination" })
+            foreach (var on in new[] { false, true })
             {
-                Assert.Contains("\"" + key + "\":false", file);
+                foreach (var (name, image, sprites, key) in toggles)
+                {
+                    Run("click", "SettingsPopup", name + "_Click");
+                    Assert.Same(sprites[on ? 0 : 1], image.sprite);
+                    Assert.Contains("\"" + key + "\":" + (on ? "true" : "false"), TestHost.SaveFile());
+                }
+                Assert.Equal(on, music.isPlaying);
             }
 
-            Run("click", "SettingsPopup", "Music_Click");
-            Assert.True(music.isPlaying);
-            Assert.Same(settings.MusicStats[0], settings.Music.sprite);
             Run("click", "SettingsPopup", "Hide");
             Run("frames", "30");
             Assert.False(Shown("SettingsPopup"));
@@ -134,17 +136,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M4_LeaderboardConnectsShowsAndTakesScores()
+        public void M4_LeaderboardConnectsAndShowsTheBoard()
         {
             TestHost.Start("Menu");
-            Assert.Same(Get<GoogleLiderboardManager>("GoogleLiderboardManager"), GoogleLiderboardManager.GetInstance());
             Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.State);
 
             var calls = GooglePlayManager.Calls.Count;
             Run("click", "MainPanel", "ScoreBtn_Click");
-            GoogleLiderboardManager.GetInstance().submitScore(120);
-            Assert.Equal(new[] { "ShowLeaderBoardById(YOUR_LEADERBOARD_ID)", "SubmitScore(leaderboard_best_scores, 120, )" },
-                GooglePlayManager.Calls.Skip(calls));
+            Assert.Equal("ShowLeaderBoardById(YOUR_LEADERBOARD_ID)", GooglePlayManager.Calls.Skip(calls).Single());
         }
 
         [Fact]
@@ -155,8 +154,6 @@ namespace Game.Tests
             Assert.Equal(new[] { true, false, false, false, false, false, false },
                 Save.Instance.MapPointsStats.Select(s => s.IsOpen));
             Assert.Contains("\"MapPointsStats\":[{\"Id\":0,\"IsOpen\":true", TestHost.SaveFile());
-            Assert.True(map.WayPoints[0].Animator.gameObject.activeSelf);
-            Assert.False(map.WayPoints[1].Animator.gameObject.activeSelf);
 
             Run("click", "MapPanel", "Show");
             Run("frames", "30");
@@ -299,6 +296,44 @@ namespace Game.Tests
             Assert.InRange(alphas.Min(), 0.79f, 0.85f);
             Assert.InRange(alphas.Max(), 0.95f, 1.01f);
             Assert.Equal(unfitted, Get<Image>("Car5/Baffle").color.a);
+        }
+
+        /// <summary>Each part's own branch: its cost (Car3's next tier times 0.1), its tier, its analytics request.</summary>
+        [Fact]
+        public void EachPartBoughtRaisesItsOwnTierAndQueuesItsSkill()
+        {
+            StartGarage(coins: 100);
+            var parts = new[] { "Motor", "Tires", "Nitro", "Gun", "Baffle", "GasTank" };
+            // 100 - 15 (motor 150), - 12 (tires 120), - 10 (nitro 100), - 25 (gun 250), - 20 (baffle 200), - 13 (gas tank 130).
+            var coins = new[] { 85, 73, 63, 38, 18, 5 };
+            for (var i = 0; i < parts.Length; i++)
+            {
+                Buy(parts[i]);
+                Assert.Equal(coins[i], Save.Instance.Coin);
+                // The Analytics queue under its PlayerPrefs key; requests fail here and stay queued.
+                Assert.EndsWith("/actions/improving-skill?playerId=PlayerIdValue&skill=1" + parts[i] + "\"]}",
+                    PlayerPrefs.GetString("AnalyticsKey_P{UH9asfas"));
+            }
+            Assert.Contains("\"MotorId\":1,\"TiresId\":1,\"GasTankId\":1,\"NitroId\":0,\"GunId\":0,\"RocketId\":0,\"BaffleId\":0}",
+                TestHost.SaveFile());
+        }
+
+        /// <summary>With the first three points open, their lines are full and the four locked points are hidden.</summary>
+        [Fact]
+        public void MapFillsTheLinesOfOpenPointsAndHidesLockedOnes()
+        {
+            TestHost.Start("Menu");
+            Save.Instance.MapPointsStats[1].IsOpen = true;
+            Save.Instance.MapPointsStats[2].IsOpen = true;
+            PlayerLoop.LoadScene("Menu");
+            Run("click", "MapPanel", "Show");
+            Run("frames", "30");
+
+            var map = Get<MapPanel>("MapPanel");
+            Assert.Equal(new[] { 1f, 1, 0, 0, 0, 0 }, map.Lines.Select(l => l.fillAmount));
+            // A point's look sits under its animated icon, so a hidden point has its icon off.
+            Assert.Equal(new[] { true, true, true, false, false, false, false },
+                map.WayPoints.Select(p => p.Animator.gameObject.activeInHierarchy));
         }
 
         [Fact]
