@@ -233,7 +233,10 @@ namespace Game.Tests
             {
                 lock (output)
                 {
-                    output.Add(line.Data);
+                    if (line.Data != null)
+                    {
+                        output.Add(line.Data);
+                    }
                 }
             };
             process.BeginOutputReadLine();
@@ -257,7 +260,7 @@ namespace Game.Tests
         {
             lock (output)
             {
-                return output.SkipWhile(l => l == null || !l.Contains(text)).Skip(1).ToArray();
+                return output.SkipWhile(l => !l.Contains(text)).Skip(1).ToArray();
             }
         }
 
