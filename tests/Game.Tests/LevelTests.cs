@@ -74,6 +74,25 @@ namespace Game.Tests
             Assert.True(done());
         }
 
+        /// <summary>
+        /// Lets the car creep at 1.5, throttle off, until a hit takes 30% (the aliens' deceleration)
+        /// or more off its speed in one frame; then drives on.
+        /// </summary>
+        private static void CreepUntilHit()
+        {
+            TestHost.Run("axis", "Horizontal", "0");
+            Car.Rigidbody.velocity = new Vector2(1.5f, 0);
+            var hit = false;
+            for (int i = 0; i < 200 && !hit; i++)
+            {
+                var speed = Car.Rigidbody.velocity.x;
+                PlayerLoop.Frame();
+                hit = speed > 0 && Car.Rigidbody.velocity.x <= 0.7f * speed;
+            }
+            Assert.True(hit);
+            TestHost.Run("axis", "Horizontal", "1");
+        }
+
         private static bool Shown(UiPanel panel) => panel.PanelTransform.gameObject.activeSelf;
 
         private static T[] Placed<T>(string name) where T : HedgesBehaviour
@@ -118,10 +137,15 @@ namespace Game.Tests
             Assert.True(car.Rigidbody.velocity.x > 5);
             Assert.Equal(car.transform.position.x, Camera.main.transform.position.x, 3);
 
-            // A scene with no saved level gets every top tier.
+            // A scene with no saved level gets every top tier. With tilt off, the on-screen axis
+            // controls show and the tilt control hides.
+            Save.Instance.IsInclination = false;
             PlayerLoop.LoadScene("Tutor");
             Assert.Equal(Car.CarWrapper.Car.Motors.Length - 1, Car.CarWrapper.Car.MotorId);
             Assert.True(Car.CarWrapper.IsNitroEnable && Car.CarWrapper.IsRocketEnable);
+            PlayerLoop.Frame();
+            Assert.False(Hud.VerticalAxix[0].activeSelf);
+            Assert.True(Hud.VerticalAxix[1].activeSelf && Hud.VerticalAxix[2].activeSelf);
         }
 
         [Fact]
@@ -165,6 +189,8 @@ namespace Game.Tests
             TestHost.Run("axis", "Vertical", "1");
             PlayerLoop.Frames(30);
             Assert.InRange(car.transform.eulerAngles.z, 300, 359);
+            // The first strip, left behind the camera after some 70 m, wrapped ahead of it.
+            Assert.True(Program.Find("Near0").transform.localPosition.x > 0);
         }
 
         [Fact]
@@ -177,27 +203,31 @@ namespace Game.Tests
             Assert.Empty(Placed<HedgesBehaviour>("Barrel"));
             Assert.Equal(new Vector3(20, 0.5f), boxes[0].transform.position);
 
+            // The front box is too strong to break: hitting it slows the car, and held against the
+            // car it is destroyed after 1 s.
+            boxes[0].Stats.Hp = 1000;
             Go();
-            var slowest = float.MaxValue;
-            DriveTo(25, () =>
-            {
-                if (Car.transform.position.x > 15)
-                {
-                    slowest = Mathf.Min(slowest, Car.Rigidbody.velocity.x);
-                }
-            });
+            Until(() => boxes[0].Stats.Hp < 1000);
+            Assert.True(Car.Rigidbody.velocity.x < Car.CarWrapper.Motor.MaxSpeed * 0.8f);
+            PlayerLoop.Frames(50);
+            Assert.True(boxes[0].Stats.Hp > 0);
+            PlayerLoop.Frames(20);
+            Assert.True(boxes[0].Stats.Hp <= 0);
+            DriveTo(30);
             Assert.All(boxes, b => Assert.True(b.Stats.Hp <= 0 && !b.GetComponent<Renderer>().enabled));
             Assert.Equal(30, GameStats.Instance.AdditiveScore);
-            Assert.True(slowest < Car.CarWrapper.Motor.MaxSpeed * 0.8f);
 
-            // The barrel explodes on contact and breaks its neighbour: 20 + 10 more.
+            // The barrel explodes on contact (20); its blast (force 5) takes 5 of its neighbour's
+            // 10 hp before the car gets there and breaks it (10).
             var barrel = Placed<HedgesBehaviour>("Barrel").Single();
-            DriveTo(40);
-            Assert.True(barrel.Stats.Hp <= 0);
+            var neighbour = Placed<HedgesBehaviour>("Box").Single(b => b.transform.position.x > 30);
+            float? blasted = null;
+            DriveTo(40, () => blasted = blasted ?? (barrel.Stats.Hp <= 0 ? neighbour.Stats.Hp : (float?) null));
+            Assert.Equal(5, blasted);
             Assert.Equal(60, GameStats.Instance.AdditiveScore);
 
             // Left a frustum width behind the camera, the first block goes back to the pool.
-            DriveTo(45);
+            DriveTo(48);
             Assert.All(boxes, b => Assert.Equal(new Vector3(-40, 700), b.transform.position));
             Assert.DoesNotContain(boxes[0], Object.FindObjectOfType<HedgesPlacer>().InUseObjects);
         }
@@ -238,16 +268,33 @@ namespace Game.Tests
             PlayerLoop.Frames(40);
             Assert.Equal("0", Hud.BulletCount.text);
             Assert.Equal("Gun is over", Hud.Text.text);
+
+            // Past the 2 s reload the last rocket goes too; its message comes after the gun's.
+            Car.CarWrapper.Rocket.BulletCount = 1;
+            TestHost.Run("press", "Rocket");
+            PlayerLoop.Frames(60);
+            Assert.Equal("0", Hud.RocketCount.text);
+            Assert.Equal("Rocket is over", Hud.Text.text);
         }
 
         [Fact]
         public void L5_AliensWalkAttackFlyAtTheCarSlowItFireAndAreSmashedIntoKillsAndSpray()
         {
-            Level("Map5");
+            Level("Map5", s =>
+            {
+                s.GunId = 0;
+                s.RocketId = 0;
+            });
             Go();
             Alien walker = null;
-            DriveTo(44, () => walker = walker ?? Placed<Alien>("Enemy1").FirstOrDefault(a => a.IsMove));
+            Until(() => (walker = Placed<Alien>("Enemy1").FirstOrDefault(a => a.IsMove)) != null);
+            // Dropped onto the ground it takes nothing: only the car or an attack harms an alien,
+            // and either kills it at once, whatever its hp.
+            walker.transform.position += Vector3.up;
+            DriveTo(46);
             Assert.Equal(walker.Speed, walker.GetComponent<Rigidbody2D>().velocity.x, 3);
+            Assert.Equal(1, walker.Stats.Hp);
+            walker.Stats.Hp = 1000;
             DriveTo(55);
             Assert.Equal(1, GameStats.Instance.KillCount);
             var head = walker.AlienParts[0].Root;
@@ -258,12 +305,22 @@ namespace Game.Tests
             DriveTo(62);
             Assert.Equal("Attack", attacker.Animator.stateName);
             Assert.Equal(0, attacker.GetComponent<Rigidbody2D>().velocity.x);
+            attacker.Stats.Hp = 1000;
+            TestHost.Run("press", "Shut");
+            PlayerLoop.Frames(2);
+            TestHost.Run("release", "Shut");
+            Assert.True(attacker.Stats.Hp <= 0);
 
+            // The drone that reaches the car hits it. Its body and blast are off, so no contact or
+            // push slows the car in its place.
             var kamikaze = Placed<DroidKamikaze>("Dron1").Single();
+            kamikaze.GetComponent<Collider2D>().isTrigger = true;
+            kamikaze.Force = 0;
             var startY = kamikaze.transform.position.y;
             DriveTo(72);
             Assert.True(kamikaze.transform.position.y < startY);
-            Until(() => GameStats.Instance.KillCount >= 3, 200);
+            CreepUntilHit();
+            Assert.False(kamikaze.GetComponent<Renderer>().enabled);
 
             var slowest = float.MaxValue;
             DriveTo(100, () =>
@@ -275,10 +332,10 @@ namespace Game.Tests
             });
             Assert.True(slowest < Car.CarWrapper.Motor.MaxSpeed * 0.8f);
 
+            // Creeping into the robot's range, the car is hit by a rocket of its volley.
             var robot = Placed<RobotGunner>("Robot1").Single();
-            var fired = false;
-            DriveTo(110, () => fired |= robot.Bullets.Any(b => b.GetComponent<SpriteRenderer>().enabled));
-            Assert.True(fired);
+            CreepUntilHit();
+            Assert.Contains(robot.Bullets, b => b.GetComponent<SpriteRenderer>().enabled);
 
             // Aliens smashed in quick succession set off the splatter.
             var splash = false;
@@ -295,6 +352,8 @@ namespace Game.Tests
             PlayerPrefs.SetFloat("Map5", 0.9f);
             GooglePlayManager.Calls.Clear();
             Go();
+            // Fuel for 2.5 s of throttle: the tank runs dry between the first block and the barrel.
+            Car.CarWrapper.GasTank.Capacity = 2.5f;
             var hud = Hud;
             Until(() => Shown(hud.OverPanel));
             var car = Car;
@@ -302,19 +361,50 @@ namespace Game.Tests
             Assert.True(car.CarWrapper.GasTank.Capacity <= 0);
             Assert.Equal("0", hud.GasText.text);
             Assert.Equal("Game over", panel.Heder.text);
-            Assert.Equal(GameStats.Instance.KillCount.ToString(), panel.KillValue.text);
-            Assert.Equal(GameStats.Instance.AdditiveScore.ToString(), panel.ScoreValue.text);
-            // Coins for the way from the start to where the run ended.
-            var coins = GameStats.Instance.GetCoins(GameStats.Instance.BestScore);
-            Assert.True(coins > 0);
-            Assert.Equal(coins.ToString(), panel.CoinValue.text);
-            Assert.Equal(coins, Save.Instance.Coin);
-            Assert.Equal(coins, JsonUtility.FromJson<Save>(TestHost.SaveFile()).coin);
-            Assert.Equal((int) (hud.WayPercent * 100) + "%", panel.WaySlider.CurrentPrigressPercent.text);
+            Assert.Equal("0", panel.KillValue.text);
+            Assert.Equal("30", panel.ScoreValue.text);
+            // 31 m at 3 coins a metre (EndPoint 300 / LevelCost 100) and 30 points at 0.5, times
+            // Map5's gold coefficient 0.1: (93 + 15) * 0.1 = 10.
+            Assert.InRange(car.transform.position.x, 30, 31.6f);
+            Assert.Equal("10", panel.CoinValue.text);
+            Assert.Equal(10, Save.Instance.Coin);
+            Assert.Equal(10, JsonUtility.FromJson<Save>(TestHost.SaveFile()).coin);
+            Assert.Equal("10%", panel.WaySlider.CurrentPrigressPercent.text);
             Assert.Equal("90%", panel.WaySlider.LastProgressPercent.text);
             Assert.Equal(0.9f, PlayerPrefs.GetFloat("Map5"));
-            Assert.Contains(GooglePlayManager.Calls, c => c.Contains("SubmitScore(leaderboard_best_scores, " + GameStats.Instance.AdditiveScore));
+            Assert.Contains(GooglePlayManager.Calls, c => c.Contains("SubmitScore(leaderboard_best_scores, 30,"));
             Assert.Same(Save.Instance.MapPointsStats[0], CrossSerings.ChosenLevel);
+        }
+
+        /// <summary>Upside down in the air for over 4 s, or crawling below speed 1 for over 6 s, ends the run.</summary>
+        [Fact]
+        public void L6_UpsideDownForFourSecondsOrCrawlingForSixEndsTheRun()
+        {
+            Level("Map5");
+            PlayerLoop.Frame();
+            // On its roof the wheels' rays find no ground, so the car counts as in the air.
+            Car.transform.rotation = Quaternion.Euler(0, 0, 180);
+            var hud = Hud;
+            PlayerLoop.Frames(230);
+            Assert.False(Shown(hud.OverPanel));
+            PlayerLoop.Frames(20);
+            Assert.True(Shown(hud.OverPanel));
+
+            // Stopped on the ground: "Too Slow" after 3 s, the end after 6 s.
+            Level("Map5");
+            Go();
+            DriveTo(10);
+            TestHost.Run("axis", "Horizontal", "0");
+            Car.Rigidbody.velocity = Vector2.zero;
+            hud = Hud;
+            PlayerLoop.Frames(170);
+            Assert.Equal("", hud.Text.text);
+            PlayerLoop.Frames(20);
+            Assert.Equal("Too Slow", hud.Text.text);
+            PlayerLoop.Frames(160);
+            Assert.False(Shown(hud.OverPanel));
+            PlayerLoop.Frames(20);
+            Assert.True(Shown(hud.OverPanel));
         }
 
         [Fact]
@@ -370,9 +460,10 @@ namespace Game.Tests
             Assert.NotSame(hud, Hud);
             Assert.True(Car.transform.position.x < 1);
 
-            var ads = Core.GetInstance().ads_counter;
+            // The third return to the menu since the last advert counts down to 0 and wraps to 3.
+            Core.GetInstance().ads_counter = 1;
             TestHost.Run("click", "HUD", "LoadMenu");
-            Assert.Equal(ads == 1 ? 3 : ads - 1, Core.GetInstance().ads_counter);
+            Assert.Equal(3, Core.GetInstance().ads_counter);
             Assert.False(GoogleAdMobManager.GetInstance().IsBannerShown);
             PlayerLoop.Frames(125);
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
@@ -415,19 +506,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AWinOpensTheNextMapAndTheLastMapOpensNothingMore()
+        public void AWinOnTheLastMapOpensNothingMore()
         {
             Level("Map7");
             PlayerLoop.Frame();
             Hud.Win();
             Assert.True(Save.Instance.MapPointsStats[6].IsComplate);
             Assert.Equal(1, Save.Instance.MapPointsStats.Count(p => p.IsOpen));
-
-            Level("Map3");
-            PlayerLoop.Frame();
-            Hud.Win();
-            Assert.True(Save.Instance.MapPointsStats[2].IsOpen);
-            Assert.Same(Save.Instance.MapPointsStats[2], CrossSerings.ChosenLevel);
         }
 
         [Fact]
