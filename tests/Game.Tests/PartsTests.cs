@@ -197,12 +197,10 @@ namespace Game.Tests
             }
         }
 
-        private static string Key(string name)
-        {
-            return (string)typeof(Analytics).GetField(name, Static).GetRawConstantValue();
-        }
+        /// <summary>The PlayerPrefs keys of Analytics' queue and of the player id.</summary>
+        private const string AnalyticsKey = "AnalyticsKey_P{UH9asfas", PlayerIdKey = "PlayerIdKey_{OInj9-kaj";
 
-        private static string Queue { get { return PlayerPrefs.GetString(Key("AnalyticsKey")); } }
+        private static string Queue { get { return PlayerPrefs.GetString(AnalyticsKey); } }
 
         /// <summary>Runs frames until the condition holds (the requests are real HTTP).</summary>
         private static void Until(Func<bool> done)
@@ -276,7 +274,7 @@ namespace Game.Tests
             game.StandardInput.Write("click ShopPopup Buy Add 1000\nclick MapPanel OpenLast_Click\nframes 130\naxis Horizontal 1\nframes 1500\nquit\n");
             Assert.True(game.WaitForExit(120000));
             var queued = File.ReadAllText(prefs);
-            Assert.DoesNotContain("PlayerIdKey", queued);
+            Assert.DoesNotContain(PlayerIdKey, queued);
             Assert.Matches("player-buyers\\?playerId=PlayerIdValue&buyId=Add 1000.*end-scene-info\\?playerId=PlayerIdValue&levelMap=0&status=winner",
                 queued.Replace("\\u0026", "&"));
 
@@ -289,7 +287,7 @@ namespace Game.Tests
                 Wait(() => lines.Count > 0, () => { });
                 game = Start("Example.dll", "", new List<string>(), ("PERSISTENT_DATA_PATH", dir), ("HTTP_PROXY", "http://127.0.0.1:" + port));
                 Action frame = () => game.StandardInput.WriteLine("frames 1");
-                Wait(() => File.ReadAllText(prefs).Contains("PlayerIdKey"), frame);
+                Wait(() => File.ReadAllText(prefs).Contains(PlayerIdKey), frame);
                 game.StandardInput.WriteLine("click ShopPopup Buy Add 3000");
                 Wait(() => After(lines, "/actions/player-init?").Length >= 3, frame);
                 game.StandardInput.WriteLine("quit");
@@ -323,7 +321,7 @@ namespace Game.Tests
                     Until(() =>
                     {
                         Analytics.Init();
-                        return PlayerPrefs.HasKey(Key("PlayerIdKey"));
+                        return PlayerPrefs.HasKey(PlayerIdKey);
                     });
                     Analytics.Send(Analytics.Request.ImprovingPerk);
                     Analytics.Send(Analytics.Request.ResetPerks);
