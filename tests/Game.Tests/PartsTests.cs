@@ -202,18 +202,6 @@ namespace Game.Tests
 
         private static string Queue { get { return PlayerPrefs.GetString(AnalyticsKey); } }
 
-        /// <summary>Runs frames until the condition holds (the requests are real HTTP).</summary>
-        private static void Until(Func<bool> done)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(30), "timed out");
-                PlayerLoop.Frame();
-                Thread.Sleep(5);
-            }
-        }
-
         /// <summary>Starts a program of the build (beside this test's own) with these settings; its output lines go to the list.</summary>
         private static Process Start(string dll, string arguments, List<string> output, params (string, string)[] settings)
         {
@@ -241,7 +229,7 @@ namespace Game.Tests
             return process;
         }
 
-        /// <summary>Waits until the condition holds, doing the step between tries.</summary>
+        /// <summary>Waits until the condition holds, doing the step (e.g. a frame) between tries; the requests are real HTTP.</summary>
         private static void Wait(Func<bool> done, Action step)
         {
             var watch = Stopwatch.StartNew();
@@ -318,20 +306,20 @@ namespace Game.Tests
                 {
                     // An id from this server, once an earlier try at the closed port has ended.
                     Environment.SetEnvironmentVariable("HTTP_PROXY", server.Proxy);
-                    Until(() =>
+                    Wait(() =>
                     {
                         Analytics.Init();
                         return PlayerPrefs.HasKey(PlayerIdKey);
-                    });
+                    }, () => PlayerLoop.Frame());
                     Analytics.Send(Analytics.Request.ImprovingPerk);
                     Analytics.Send(Analytics.Request.ResetPerks);
                     Analytics.Send(Analytics.Request.PlayerBuyers);
-                    Until(() => log.ToString().Contains("503 Service Unavailable"));
+                    Wait(() => log.ToString().Contains("503 Service Unavailable"), () => PlayerLoop.Frame());
                     Assert.Matches("^[^,]*reset-perks\"?,[^,]*player-buyers[^,]*$", Queue);
 
                     server.FailPath = null;
                     Analytics.Send(Analytics.Request.ResetSkills);
-                    Until(() => !Queue.Contains("actions"));
+                    Wait(() => !Queue.Contains("actions"), () => PlayerLoop.Frame());
                 }
                 finally
                 {
