@@ -512,7 +512,7 @@ namespace Assets._Scripts.Game
 
             Time.timeScale = 0;
             Hider.raycastTarget = true;
-            Hider.DOFade(0.7f, 0.3f);
+            Hider.DOFade(0.7f, 0.3f).SetUpdate(true);
         }
 
         public void Restore()

@@ -46,9 +46,9 @@ namespace Assets._Scripts.Game
                 _car.Rigidbody.velocity = new Vector2(7, _car.Rigidbody.velocity.y);
 
 
-                // Leans over 45 degrees are eased back to level and spin is stopped. eulerAngles.z
-                // is 0 to 360, so any lean backwards also counts.
-                if (Mathf.Abs(_car.transform.eulerAngles.z) > 45)
+                // Leans over 45 degrees either way are eased back to level and spin is stopped.
+                // eulerAngles.z is 0 to 360, so a backward lean reads above 315.
+                if (_car.transform.eulerAngles.z > 45 && _car.transform.eulerAngles.z < 315)
                 {
                     _car.transform.rotation = Quaternion.Lerp(_car.transform.rotation, Quaternion.identity, 5 * Time.deltaTime);
                     _car.Rigidbody.angularVelocity = 0;

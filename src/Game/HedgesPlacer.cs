@@ -51,11 +51,11 @@ namespace Assets._Scripts.Game
                 // Starting HP is stored per prefab name so reused hedges can be refilled on
                 // placement.
                 StartHadgesHp[prefab.Stats.Name] = prefab.Stats.Hp;
-                if (!groupes.ContainsKey(prefab.name))
+                if (!groupes.ContainsKey(prefab.Stats.Name))
                     continue;
                 // The pool gets 15% above the peak per-block count for each prefab; for a peak of
                 // 4 the loop runs while i < 4.6, which creates 5.
-                for (int i = 0; i < groupes[prefab.name] * 1.15f; i++)
+                for (int i = 0; i < groupes[prefab.Stats.Name] * 1.15f; i++)
                 {
                     var hb = Instantiate(prefab, _startPos, Quaternion.identity, Parent);
                     hb.Init();

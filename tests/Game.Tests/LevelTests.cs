@@ -160,6 +160,8 @@ namespace Game.Tests
             Assert.InRange(car.Rigidbody.velocity.x, max - 0.5f, max + 1);
             Assert.Equal(((int) max).ToString(), hud.Velocity.text);
             Assert.True(car.IsGrounded);
+            // However long it stays on the ground, the body keeps a tenth of its angular drag.
+            Assert.Equal(0.005f, car.Rigidbody.angularDrag, 5);
             Assert.InRange(car.CarWrapper.GasTank.Capacity, 49.2f, 49.4f);
             Assert.Equal("50", hud.GasText.text);
             Assert.True(hud.Gas.value < 1 && hud.Way.value > 0.03f);
@@ -203,12 +205,12 @@ namespace Game.Tests
             Assert.Empty(Placed<HedgesBehaviour>("Barrel"));
             Assert.Equal(new Vector3(20, 0.5f), boxes[0].transform.position);
 
-            // The front box is too strong to break: hitting it slows the car, and held against the
-            // car it is destroyed after 1 s.
+            // The front box is too strong to break: crept into, it slows the car, and held against
+            // the car it is destroyed after 1 s.
             boxes[0].Stats.Hp = 1000;
             Go();
-            Until(() => boxes[0].Stats.Hp < 1000);
-            Assert.True(Car.Rigidbody.velocity.x < Car.CarWrapper.Motor.MaxSpeed * 0.8f);
+            DriveTo(17);
+            CreepUntilHit();
             PlayerLoop.Frames(50);
             Assert.True(boxes[0].Stats.Hp > 0);
             PlayerLoop.Frames(20);
@@ -222,8 +224,15 @@ namespace Game.Tests
             var barrel = Placed<HedgesBehaviour>("Barrel").Single();
             var neighbour = Placed<HedgesBehaviour>("Box").Single(b => b.transform.position.x > 30);
             float? blasted = null;
-            DriveTo(40, () => blasted = blasted ?? (barrel.Stats.Hp <= 0 ? neighbour.Stats.Hp : (float?) null));
+            var speed = 0f;
+            DriveTo(40, () =>
+            {
+                speed = barrel.Stats.Hp > 0 ? Car.Rigidbody.velocity.magnitude : speed;
+                blasted = blasted ?? (barrel.Stats.Hp <= 0 ? neighbour.Stats.Hp : (float?) null);
+            });
             Assert.Equal(5, blasted);
+            // The car's hit deals its speed at the hit, before the hit slows it.
+            Assert.Equal(5 - speed, barrel.Stats.Hp, 2);
             Assert.Equal(60, GameStats.Instance.AdditiveScore);
 
             // Left a frustum width behind the camera, the first block goes back to the pool.
@@ -275,6 +284,35 @@ namespace Game.Tests
             PlayerLoop.Frames(60);
             Assert.Equal("0", Hud.RocketCount.text);
             Assert.Equal("Rocket is over", Hud.Text.text);
+        }
+
+        /// <summary>
+        /// Shots the gun hands out count as in use, so pausing the gun holds them: a paused trail
+        /// neither hits nor runs out, and ends once restored.
+        /// </summary>
+        [Fact]
+        public void APausedGunHoldsItsShotsUntilRestored()
+        {
+            Level("Map5");
+            PlayerLoop.Frame();
+            var input = Car.GetComponent<CarInputControll>();
+            var gun = new CarGun(Object.Instantiate(input.BulletPrefab), Object.Instantiate(input.BulletPrefab));
+            var strict = gun.GetFreeObject();
+            var aimed = gun.GetFreeObject();
+            var hits = 0;
+            var ended = 0;
+            strict.OnComplate += b => ended++;
+            gun.Pause();
+            strict.ShutStrict(input.ShutPosition, 25, h => hits++);
+            aimed.Shut(input.ShutPosition, Placed<HedgesBehaviour>("Box")[0].transform, () => ended++);
+            PlayerLoop.Frames(30);
+            Assert.Equal(0, hits);
+            Assert.Equal(0, ended);
+
+            gun.Restore();
+            PlayerLoop.Frames(30);
+            Assert.True(hits > 0);
+            Assert.Equal(2, ended);
         }
 
         [Fact]

@@ -6,17 +6,17 @@ using UnityEngine;
 namespace Assets._Scripts.Game.Car
 {
     /// <summary>
-    /// Fixed pool of projectiles; a projectile counts as free while it is not in InUseObjects.
+    /// Pool of projectiles; a projectile counts as free while it is not in InUseObjects.
     /// </summary>
     internal class CarGun : IObjectsPooller<IBullet>, IPauseble
     {
         public CarGun(params IBullet[] bullets)
         {
-            AllObjects = new List<IBullet>(bullets);
-            foreach (IBullet bullet in AllObjects)
+            AllObjects = new List<IBullet>(bullets.Length);
+            foreach (IBullet bullet in bullets)
             {
-                // Each projectile is initialised, hooked to return itself on completion, and
-                // starts disabled.
+                // Each projectile joins the pool, is initialised, hooked to return itself on
+                // completion, and starts disabled.
                 AddObject(bullet);
             }
 
@@ -28,6 +28,7 @@ namespace Assets._Scripts.Game.Car
 
         public void AddObject(IBullet @object)
         {
+            AllObjects.Add(@object);
             @object.Init();
             @object.OnComplate += ReturnObject;
             @object.Disable();
@@ -45,6 +46,7 @@ namespace Assets._Scripts.Game.Car
         public IBullet GetFreeObject()
         {
             IBullet bullet = AllObjects.Distinct(InUseObjects).Some();
+            InUseObjects.Add(bullet);
             bullet.Enable();
             return bullet;
         }

@@ -237,7 +237,6 @@ namespace Assets._Scripts.Game.Car
             if (collision.transform.CompareTag("Hedges"))
             {
                 HedgesBehaviour hedgesBehaviour = collision.transform.GetComponent<HedgesBehaviour>();
-                GetDamage(hedgesBehaviour);
                 if (_container.CarWrapper.IsBuffleEnable)
                 {
                     hedgesBehaviour.GetDamage(
@@ -249,6 +248,7 @@ namespace Assets._Scripts.Game.Car
                     hedgesBehaviour.GetDamage(
                         Mathf.Abs(collision.otherRigidbody.velocity.magnitude), "Car");
                 }
+                GetDamage(hedgesBehaviour);
             }
         }
 
@@ -349,10 +349,10 @@ namespace Assets._Scripts.Game.Car
             }
 
             IBullet bullet = _carRocket.GetFreeObject();
-            GameAudioController.Play(GameSounds.RocketExplosion);
             // Splash damage hits every obstacle gathered before launch when the rocket arrives.
             bullet.Shut(RocketShutPosition, targets[0].transform, () =>
             {
+                GameAudioController.Play(GameSounds.RocketExplosion);
                 if (RocketHitEffect != null)
                 {
                     RocketHitEffect.transform.position = targets[0].transform.position;

@@ -27,9 +27,12 @@ namespace Assets._Scripts.Game.Car
 
         bool _groundClose;
 
+        float _angularDrag;
+
         public void Init()
         {
             _container = GetComponent<CarComponentsContainer>();
+            _angularDrag = _container.Rigidbody.angularDrag;
 
             // Left and right are the points with the smallest and largest world x when Init runs;
             // if two share an x, First picks the earlier one. An empty GravityPoints array makes
@@ -86,9 +89,12 @@ namespace Assets._Scripts.Game.Car
 
             if (_container.IsGrounded)
             {
-                // This divides the drag already on the body, so it shrinks by ten on every
-                // grounded step rather than being set to a fixed value.
-                _container.Rigidbody.angularDrag /= 10;
+                // On the ground the body has a tenth of its drag at Init, in the air all of it.
+                _container.Rigidbody.angularDrag = _angularDrag / 10;
+            }
+            else
+            {
+                _container.Rigidbody.angularDrag = _angularDrag;
             }
 
 

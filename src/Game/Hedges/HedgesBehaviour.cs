@@ -68,9 +68,7 @@ namespace Assets._Scripts.Game.Hedges
                 return;
             isInit = true;
             _blocks = new List<List<HedgesBehaviour>>();
-            var hedgess = FindObjectsOfType<HedgesBehaviour>().OrderBy(e=>new Bounds(e.transform.position, Vector3.one * Mathf.Max(e.Collider.bounds.size.x, e.Collider.bounds.size.y ) * Mathf.Max(e.transform.localScale.x, e.transform.localScale.y)).min.x).ToList();
-            // The sort key also scales by localScale, but the grouping boxes do not, so the two
-            // can differ.
+            var hedgess = FindObjectsOfType<HedgesBehaviour>().OrderBy(e=>new Bounds(e.transform.position, Vector3.one * Mathf.Max(e.Collider.bounds.size.x, e.Collider.bounds.size.y )).min.x).ToList();
             var masterBound = new Bounds(hedgess[0].transform.position, Vector3.one * Mathf.Max(hedgess[0].Collider.bounds.size.x, hedgess[0].Collider.bounds.size.y));
             List<HedgesBehaviour> currentBlock = new List<HedgesBehaviour>();
             currentBlock.Add(hedgess[0]);
@@ -203,7 +201,7 @@ namespace Assets._Scripts.Game.Hedges
             {
                 yield return null;
                 time += Time.deltaTime;
-                if (startDist > (transform.position - Car.position).sqrMagnitude)
+                if (startDist < (transform.position - Car.position).sqrMagnitude)
                     break;
                 if (time > 1)
                     GetDamage(100500, "Attack");

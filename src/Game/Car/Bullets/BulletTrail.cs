@@ -49,6 +49,7 @@ namespace Assets._Scripts.Game.Car.Bullets
                     // toward Timeout.
                     returnTime += Time.deltaTime;
                     yield return null;
+                    continue;
                 }
                 
                     transform.position = startPos.position;
@@ -79,6 +80,7 @@ namespace Assets._Scripts.Game.Car.Bullets
                 {
                     returnTime += Time.deltaTime;
                     yield return null;
+                    continue;
                 }
                 
                     transform.position = startPos.position;

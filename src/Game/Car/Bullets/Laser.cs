@@ -53,6 +53,7 @@ namespace Assets._Scripts.Game.Car.Bullets
                     // Paused frames extend the deadline so the beam keeps its full duration.
                     returnTime += Time.deltaTime;
                     yield return null;
+                    continue;
                 }
                 
                 transform.position = startPos.position;
@@ -78,6 +79,7 @@ namespace Assets._Scripts.Game.Car.Bullets
                 {
                     returnTime += Time.deltaTime;
                     yield return null;
+                    continue;
                 }
                     transform.position = startPos.position;
                     _laserRenderer.SetPosition(0, startPos.position);

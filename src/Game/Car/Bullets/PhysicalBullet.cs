@@ -43,7 +43,7 @@ namespace Assets._Scripts.Game.Car.Bullets
             transform.position = startPos.position;
             while((transform.position - target.position).sqrMagnitude > 0.1)
             {
-                if (_isPause) yield return null;
+                if (_isPause) { yield return null; continue; }
                 transform.position = Vector2.MoveTowards(transform.position, target.position, Speed * Time.deltaTime);
                 yield return null;
             }
@@ -62,7 +62,7 @@ namespace Assets._Scripts.Game.Car.Bullets
             var target = startPos.position + distance * startPos.right;
             while ((transform.position - target).sqrMagnitude > .1)
             {
-                if (_isPause) yield return null;
+                if (_isPause) { yield return null; continue; }
                 transform.position = Vector2.MoveTowards(transform.position, target, Speed * Time.deltaTime);
                 // A short 0.2 ray in front of the bullet finds obstacles; the callback repeats on
                 // every frame the contact lasts.
