@@ -219,6 +219,7 @@ namespace Example
         {
             var shop = Add<ShopPopup>(go);
             var view = View(shop);
+            shop.CoinText = Txt("ShopCoins", view, "0");
             // Pack labels hold the base amounts; Init scales them by the open car's coefficient.
             shop.ConvertTexts = new[]
             {

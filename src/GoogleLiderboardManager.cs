@@ -98,7 +98,7 @@ public class GoogleLiderboardManager : MonoBehaviour {
 
 
 	public void showLeaderBoard () {
-		GooglePlayManager.Instance.ShowLeaderBoardById (LEADERBOARD_ID);
+		GooglePlayManager.Instance.ShowLeaderBoard (LEADERBOARD_NAME);
 	}
 
     public void submitScore (int _score) {

@@ -45,7 +45,7 @@ namespace Assets._Scripts.All {
 		/// Thousands grouped by a plain space, e.g. 139000 gives "139 000"; removing the spaces
 		/// parses back to the number.
 		/// </summary>
-		public static string CostFormater2(int cost) {
+		public static string CostFormater2(long cost) {
 			return cost.ToString("#,0", SpaceGroups);
 		}
 

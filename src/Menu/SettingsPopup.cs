@@ -49,6 +49,7 @@ namespace Assets._Scripts.Menu
         /// </summary>
         public override void Show()
         {
+            Hider.DOKill();
             Hider.raycastTarget = true;
             Hider.DOFade(.7f, .3f);
             base.Show();

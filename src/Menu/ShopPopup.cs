@@ -60,7 +60,7 @@ namespace Assets._Scripts.Menu
             // 000" at a coefficient of 139 becomes 139000 before formatting.
             foreach (var text in ConvertTexts)
             {
-                text.text = Feature.CostFormater2((int)(int.Parse(text.text.Replace(" ", string.Empty)) * _coef));
+                text.text = Feature.CostFormater2((long)(int.Parse(text.text.Replace(" ", string.Empty)) * _coef));
             }
             // Already-bought items, double coins and no ads, are greyed out and stop taking
             // clicks.
@@ -83,12 +83,9 @@ namespace Assets._Scripts.Menu
                 new Dictionary<string, object>(){ { _coef.ToString(), 1 } });
         }
 
-        /// <summary>
-        /// These subscribe only to the ads and x2 changes. The coin handler is never added here, so
-        /// its removal in OnDisable does nothing.
-        /// </summary>
         void OnEnable()
         {
+            Save.Instance.OnCoinCountChange += OnCoinCountChange;
             Save.Instance.OnAdsChange += OnAdsChande;
             Save.Instance.OnX2CoinChange += OnCointX2Chande;
         }

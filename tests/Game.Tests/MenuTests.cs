@@ -143,7 +143,8 @@ namespace Game.Tests
 
             var calls = GooglePlayManager.Calls.Count;
             Run("click", "MainPanel", "ScoreBtn_Click");
-            Assert.Equal("ShowLeaderBoardById(YOUR_LEADERBOARD_ID)", GooglePlayManager.Calls.Skip(calls).Single());
+            // The board shown is the one the scores go to.
+            Assert.Equal("ShowLeaderBoard(leaderboard_best_scores)", GooglePlayManager.Calls.Skip(calls).Single());
         }
 
         [Fact]
@@ -253,6 +254,13 @@ namespace Game.Tests
             Assert.Contains("player-buyers", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
             Assert.Equal(0, Save.Instance.Coin);
             Assert.Contains("\"coin\":0", TestHost.SaveFile());
+
+            // With the last map open, so its car (gold coefficient 100000), each pack costs a
+            // million times more.
+            Save.Instance.MapPointsStats.Last().IsOpen = true;
+            PlayerLoop.LoadScene("Menu");
+            Assert.Equal(new[] { "1 000 000 000", "3 000 000 000", "10 000 000 000" },
+                Get<ShopPopup>("ShopPopup").ConvertTexts.Select(t => t.text));
         }
 
         [Fact]

@@ -8,7 +8,7 @@ using Services;
 public class GooglePlayManager : Singleton<GooglePlayManager>
 {
     /// <summary>Every call asked of the service, e.g. "SubmitScore(leaderboard_best_scores, 120, )"
-    /// or "ShowLeaderBoardById(id)".</summary>
+    /// or "ShowLeaderBoard(leaderboard_best_scores)".</summary>
     public static readonly List<string> Calls = new List<string>();
 
     private readonly Dictionary<string, GPLeaderBoard> _boards = new Dictionary<string, GPLeaderBoard>();
@@ -58,9 +58,9 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
         Board(leaderboardId).Reset();
     }
 
-    public void ShowLeaderBoardById(string leaderboardId)
+    public void ShowLeaderBoard(string leaderboardName)
     {
-        ServiceLog.Record(Calls, "GooglePlayManager", "ShowLeaderBoardById(" + leaderboardId + ")");
+        ServiceLog.Record(Calls, "GooglePlayManager", "ShowLeaderBoard(" + leaderboardName + ")");
     }
 
     public void ShowLeaderBoardsUI()
