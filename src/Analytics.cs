@@ -159,14 +159,16 @@ namespace Assets._Scripts {
 
 			WWW www = new WWW(Host + "/actions/player-init" + ParametrsBuilder(parametrs));
 			yield return www;
-			if (!String.IsNullOrEmpty(www.error)) {
+			// A body that is not an integer id fails like an error, so a later init tries again.
+			int playerId;
+			if (!String.IsNullOrEmpty(www.error) || !int.TryParse(www.text, out playerId)) {
 				InInit = false;
 				Debug.Log(www.error);
 				yield break;
 			}
 
 			// The response body is parsed as the integer player id and saved for later runs.
-			PlayerId = int.Parse(www.text);
+			PlayerId = playerId;
 			PlayerPrefs.SetInt(PlayerIdKey, PlayerId);
 
 			InInit = false;

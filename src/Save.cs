@@ -260,8 +260,7 @@ namespace Assets._Scripts
         }
 
         /// <summary>
-        /// A corrupt or unreadable file throws here, inside the static constructor, which makes
-        /// Save unusable for the rest of the session.
+        /// An empty or partly written file, left by a save that was cut off, gives a fresh save.
         /// </summary>
         private static Save Init()
         {
@@ -274,7 +273,14 @@ namespace Assets._Scripts
             using (var fileStream = new FileStream(fullFileName, FileMode.Open))
             {
                 var sr = new StreamReader(fileStream);
-                return JsonUtility.FromJson<Save>(sr.ReadToEnd());
+                try
+                {
+                    return JsonUtility.FromJson<Save>(sr.ReadToEnd()) ?? new Save();
+                }
+                catch (Exception)
+                {
+                    return new Save();
+                }
             }
         }
 

@@ -42,7 +42,7 @@ namespace Assets._Scripts.All {
 				var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hit;
 				if (!Physics.Raycast(ray, out hit, 500)) return;
-				if (hit.collider.GetComponent<MonoBehaviour>() is ISelectable) {
+				if (hit.collider.GetComponent<ISelectable>() != null) {
 					_selectableItem = hit.collider.gameObject.GetComponent<T>();
 					if (_selectableItem == null || _selectableItem.IsIgnored) {
 						_selectableItem = null;
@@ -60,14 +60,16 @@ namespace Assets._Scripts.All {
 							if (OnMouseButtonDown != null) {
 								OnMouseButtonDown(_selectableItem);
 							}
+							_selectableItem.UnSelect();
 							_selectableItem = _lastSelectItem = null;
 							return;
 						}
 						OnDoubleClick(_selectableItem);
+					} else {
+						_lastSelectItem = _selectableItem;
 					}
 					_clickTime = Time.time;
 
-					_lastSelectItem = _selectableItem;
 					if (OnMouseButtonDown != null) {
 						OnMouseButtonDown(_selectableItem);
 					}

@@ -80,14 +80,14 @@ namespace Assets._Scripts.AudioControll {
 		}
 
 		/// <summary>
-		/// Order: a long sound reuses a channel already holding it, else any free channel. A short
-		/// sound gives up if none is free. A long sound takes the unlocked channel that ends
-		/// soonest, or gets null if all are locked.
+		/// Order: a long sound reuses a channel already holding it, unless that one loops, else any
+		/// free channel. A short sound gives up if none is free. A long sound takes the unlocked
+		/// channel that ends soonest, or gets null if all are locked.
 		/// </summary>
 		private static LockSources GetLockSources(GameSounds sound, bool isShort) {
 			if (!isShort) {
 				for (int i = 0; i < LockSourceses.Count; i++) {
-					if (LockSourceses[i].Sound == sound) {
+					if (LockSourceses[i].Sound == sound && !LockSourceses[i].AudioSource.loop) {
 						return LockSourceses[i];
 					}
 				}
@@ -119,8 +119,9 @@ namespace Assets._Scripts.AudioControll {
 
 		public static LockSources PlayLooped(GameSounds sound) {
 			// Configures the channel without starting playback. EndTime at MaxValue keeps it from
-			// ever counting as free until returned.
+			// ever counting as free until returned. With all channels locked there is none.
 			LockSources source = GetLockSources(sound, false);
+			if (source == null) return null;
 			source.IsLock = true;
             source.AudioSource.loop = true;
 			source.AudioSource.clip = GetClip(sound);

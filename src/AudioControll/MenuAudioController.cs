@@ -19,20 +19,20 @@ namespace Assets._Scripts.AudioControll {
 		}
 
 		/// <summary>
-		/// Ramps Volume from 0 back to its prior value over about one second of unscaled time, so
-		/// it still runs while timeScale is 0.
+		/// Ramps Volume from 0 to the sound setting's volume over about one second of unscaled
+		/// time, so it still runs while timeScale is 0. The setting is read each frame, so a fade
+		/// that overlaps another or a switch to off ends at the setting.
 		/// </summary>
 		private static IEnumerator VolumeFadeon() {
-			var vol = Volume;
 			Volume = 0f;
 			float t = 0f;
 
 			while (t < 1f) {
 				t += Time.unscaledDeltaTime;
-				Volume = Mathf.Lerp(0f, vol, t);
+				Volume = Mathf.Lerp(0f, Save.Instance.IsSound ? 1 : 0, t);
 				yield return null;
 			}
-			Volume = vol;
+			Volume = Save.Instance.IsSound ? 1 : 0;
 		}
 
 		private static void OnSoundSwithChange(bool isOn) {

@@ -102,6 +102,10 @@ namespace Game.Tests
             Assert.False(back.IsSound);
             Assert.Equal(7, back.CarStats.Count);
             Assert.True(back.CarStats[2].IsOpen);
+
+            // A save cut off mid-write gives a fresh save on the next start.
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "SaveData"), "{\"level\":4,\"lastLevel\":0,\"co");
+            Assert.Equal(0, Restarted().Level);
         }
 
         [Fact]
@@ -449,6 +453,7 @@ namespace Game.Tests
                 GameAudioController.Play(GameSounds.AlienGunned2, true);
             }));
             Assert.Equal(longs, ch.Select(c => c.Sound));
+            Assert.Null(GameAudioController.PlayLooped(GameSounds.SlowingBeam));
         }
 
         [Fact]
@@ -480,7 +485,10 @@ namespace Game.Tests
             DropGameSettings();
             PlayerLoop.Frames(29);
             Assert.InRange(source.volume, 0.3f, 0.7f);
-            PlayerLoop.Frames(40);
+            // A load during the fade fades in again, to the full volume.
+            PlayerLoop.LoadScene("PartsMenuSounds");
+            DropGameSettings();
+            PlayerLoop.Frames(70);
             Assert.Equal(1f, source.volume);
 
             ((IDictionary)typeof(SoundController<MenuSounds>).GetField("Clips", Static).GetValue(null)).Clear();
@@ -516,7 +524,8 @@ namespace Game.Tests
                 camera.tag = "MainCamera";
                 camera.transform.position = new Vector3(0, 0, -10);
                 camera.AddComponent<Camera>();
-                item = Make<BoxCollider>("Item", Vector3.zero).gameObject.AddComponent<PartsItem>();
+                // Another script comes before the selectable one.
+                item = Make<BoxCollider>("Item", Vector3.zero).gameObject.AddComponent<UnityEngine.UI.Image>().gameObject.AddComponent<PartsItem>();
                 caller = Make<PartsMover>("Caller", Vector3.zero);
             });
             var mover = caller.Mover;

@@ -47,11 +47,11 @@ namespace Assets._Scripts.Game.Hedges
                 // last step.
                 if (old_hasPlayer && !_hasPlayer)
                 {
-                    sound.AudioSource.Stop();
+                    sound?.AudioSource.Stop();
                 }
                 else if (!old_hasPlayer && _hasPlayer)
                 {
-                    sound.AudioSource.Play();
+                    sound?.AudioSource.Play();
                 }
                 old_hasPlayer = _hasPlayer;
                 raycast = Physics2D.Raycast(transform.position, Vector2.down, 30, GroundLayerMask);
@@ -63,8 +63,12 @@ namespace Assets._Scripts.Game.Hedges
                 Rigidbody.AddForce(Vector2.up * GravityForce * Ease.Linear(1 - distanceToPoint / Distance));
                 Rigidbody.velocity = new Vector2(Speed, Rigidbody.velocity.y);
             }
-            // The looped source is only given back after the loop has ended.
-            GameAudioController.ReturnLockSources(sound);
+            // The looped source is only given back after the loop has ended; with every channel
+            // locked there was none.
+            if (sound != null)
+            {
+                GameAudioController.ReturnLockSources(sound);
+            }
         }
 
         protected virtual void OnTriggerEnter2D(Collider2D other)
